@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace HideSeek
+{
+	public class SetCurrentNavigation : MonoBehaviour
+    {
+        public bool setOnEnable;
+
+        public ThemeButtonAnimator buttonAnimator;
+
+        public void SetAsSelected()
+        {
+            EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+    }
+}

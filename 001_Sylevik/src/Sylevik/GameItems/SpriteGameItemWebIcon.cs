@@ -1,0 +1,91 @@
+/*
+ * Shows a game item's icon on the attached SpriteRenderer. OnChange reads the item's "icon" string
+ * and asks the shared LocalFileCache to load it. The callback then either builds a sprite and
+ * raises onLoad, or raises onError and logs. OnDestroy unloads the icon key of the item current at
+ * that time.
+ */
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace Sylevik.GameItems
+{
+    public class SpriteGameItemWebIcon : GameItemListener
+    {
+        /*
+         * Sprite renderer & texture property that will be modified.
+         */
+
+        protected SpriteRenderer spriteRenderer;
+
+        public string textureProperty = "_MainTex";
+
+        /*
+         * Invoked when the image has been loaded.
+         */
+
+        public event WebIconEvent onLoad = () => { };
+
+        /*
+         * Invoked on error loading.
+         */
+
+        public event WebIconEvent onError = () => { };
+
+        /*
+         * Basic event
+         */
+
+        public delegate void WebIconEvent();
+
+
+        void Awake()
+        {
+            spriteRenderer = GetComponent<SpriteRenderer>();
+        }
+
+        [ContextMenu("Update Display")]
+        /*
+         * Update the image from the item
+         */
+
+        public override void OnChange()
+        {
+            // The as cast gives null for a non-string value, which the next check treats like a
+            // missing icon.
+            string icon = item != null ? item["icon"] as string : null;
+
+            if (item != null && !string.IsNullOrEmpty(icon))
+            {
+                LocalFileCache.instance.LoadImageFromURL(icon, delegate (Texture2D tex)
+                {
+                    if (tex != null)
+                    {
+                        Sprite sprite = new Sprite();
+                        // A bottom-left pivot at 100 pixels per unit makes the 500x500 region 5 by
+                        // 5 world units.
+                        sprite = Sprite.Create(tex, new Rect(0, 0, 500, 500), new Vector2(0, 0), 100);
+
+                        spriteRenderer.sprite = sprite;
+                        
+                        onLoad();
+                    }
+                    else
+                    {
+                        onError();
+                        Debug.LogError("Failed loading image from " + icon);
+                    }
+                });
+            }
+        }
+
+        void OnDestroy()
+        {
+            string oldIcon = item != null ? item["icon"] as string : null;
+
+            if (item != null && !string.IsNullOrEmpty(oldIcon))
+            {
+                LocalFileCache.instance.UnloadImage(oldIcon);
+            }
+        }
+    }
+}

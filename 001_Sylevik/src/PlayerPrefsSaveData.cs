@@ -1,4 +1,4 @@
-using Sylevik.ThirdParty;
+using Sylevik.ThirdParty.MiniJSON;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,7 +59,7 @@ public class PlayerPrefsSaveData : MonoBehaviour
 
     public void Save()
     {
-        string dataString = MiniJSON.Json.Serialize(collectiblesDataTable);
+        string dataString = Json.Serialize(collectiblesDataTable);
         PlayerPrefs.SetString(COLLECTIBLES_KEY, dataString);
         PlayerPrefs.Save();
     }
@@ -113,7 +113,7 @@ public class PlayerPrefsSaveData : MonoBehaviour
         if (!string.IsNullOrEmpty(dataString)) {
             // If the stored string does not deserialize to a dictionary, the cast yields null; the
             // check below then logs an error.
-            _collectiblesDataTable = new Hashtable(MiniJSON.Json.Deserialize(dataString) as Dictionary<string, object>);
+            _collectiblesDataTable = new Hashtable(Json.Deserialize(dataString) as Hashtable);
         } else {
             ResetCollectibleData();
         }

@@ -7,14 +7,6 @@ using Sylevik.Core;
 
 namespace HideSeek {
 
-// type of collectible
-public enum CollectibleType {
-	HBrush,
-	HLampShade,
-	HPizza, 
-	HUnicornHorn
-};
-
 //=============================================================
 /**
  * @brief Component for the collectible items in Hide and Seek.

@@ -2,26 +2,6 @@ using System;
 
 namespace Sylevik.Core {
 
-	public enum ConditionType {
-		Equal,
-		LessThan,
-		GreaterThan,
-		LessThanOrEqual,
-		GreaterThanOrEqual,
-		NotEqual
-	}
-
-	public enum RangeConditionType {
-		Within,
-		WithinInclusive,
-		WithinUpperInclusive,
-		WithinLowerInclusive,
-		Outside,
-		OutsideInclusive,
-		OutsideUpperInclusive,
-		OutsideLowerInclusive
-	}
-
 	/// <summary>
 	/// A generic condition that tests a value of IComparable type
 	/// </summary>

@@ -1,5 +1,5 @@
 using System.Collections;
-using Sylevik.ThirdParty;
+using Sylevik.ThirdParty.MiniJSON;
 using Sylevik.Core;
 using Sylevik.Core.Events;
 using System;
@@ -25,7 +25,7 @@ namespace Sylevik.GameItems {
 			if (json != null) {
 				// The JSON root must be an object whose keys are group names and whose values are
 				// arrays of item objects.
-				jsonData = (Hashtable)MiniJSON.Json.Deserialize(json);
+				jsonData = (Hashtable)Json.Deserialize(json);
 			}
 		}
 

@@ -1,0 +1,96 @@
+// Stand-in for the Unity engine (UnityEngine): StandIn, the host's handle on the engine. The example and
+// the tests use it to do what Unity would: run frames, feed input, register scenes and resources, reset.
+// It holds none of the game's logic.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine {
+	public static class StandIn {
+		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
+		internal static bool quitRequested;
+		internal static float levelLoadTime;
+		static readonly List<Action> nextFrameInput = new List<Action>();
+
+		/// <summary>Where Debug writes its lines.</summary>
+		public static TextWriter Output { get; set; } = Console.Out;
+		/// <summary>A folder of text resources for Resources.Load.</summary>
+		public static string ResourcesFolder { get; set; }
+		public static bool QuitRequested { get { return quitRequested; } }
+
+		public static string PersistentDataPath {
+			get { return Application.persistentDataPath; }
+			set { Application.persistentDataPath = value; Directory.CreateDirectory(value); PlayerPrefs.Forget(); }
+		}
+		public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
+		public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
+
+		/// <summary>Runs one frame of deltaTime seconds.</summary>
+		public static void Frame(float deltaTime = 1f / 30f) {
+			Time.frameCount++;
+			Time.unscaledDeltaTime = deltaTime;
+			Time.unscaledTime += deltaTime;
+			Time.deltaTime = deltaTime * Time.timeScale;
+			Time.time += Time.deltaTime;
+			Input.NextFrame();
+			var pending = nextFrameInput.ToArray();
+			nextFrameInput.Clear();
+			foreach (var a in pending) a();
+			Engine.Frame();
+		}
+
+		/// <summary>Runs frames for the given seconds, stopping early when the game quits.</summary>
+		public static void Run(float seconds, float deltaTime = 1f / 30f) {
+			for (float t = 0f; t < seconds - 1e-4f && !quitRequested; t += deltaTime) Frame(deltaTime);
+		}
+
+		/// <summary>Destroys every object and clears the engine's own state.</summary>
+		public static void Reset() {
+			Engine.Reset();
+			Input.Clear();
+			nextFrameInput.Clear();
+			scenes.Clear();
+			resources.Clear();
+			quitRequested = false;
+			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
+			Time.frameCount = 0;
+			Time.timeScale = 1f;
+			PlayerPrefs.Forget();
+		}
+
+		/// <summary>A key is down in the next frame and up in the one after.</summary>
+		public static void PressKey(KeyCode key) { Press(key.ToString()); }
+		/// <summary>A virtual button (Submit, Cancel, ...) is down in the next frame and up in the one after.</summary>
+		public static void PressButton(string name) { Press(name); }
+		static void Press(string name) {
+			nextFrameInput.Add(() => {
+				Input.held.Add(name);
+				nextFrameInput.Add(() => Input.held.Remove(name));
+			});
+		}
+		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+		public static void SetTouches(params Touch[] touches) { Input.currentTouches = touches; }
+		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
+		public static void SetKeyHeld(KeyCode key, bool held) { if (held) Input.held.Add(key.ToString()); else Input.held.Remove(key.ToString()); }
+
+		/// <summary>A prefab: an object outside the scene, which gets no messages until it is instantiated.</summary>
+		public static GameObject CreatePrefab(string name) { var go = new GameObject(name); go.isAsset = true; return go; }
+
+		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+		public static void RegisterResource(string path, Object obj) { resources[path] = obj; }
+
+		internal static void LoadScene(string name, bool additive) {
+			if (!scenes.TryGetValue(name, out var build)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
+			if (!additive) { Application.loadedLevelName = name; levelLoadTime = Time.time; }
+			Engine.LoadScene(build, additive);
+		}
+
+		internal static AsyncOperation LoadSceneAsync(string name, bool additive) {
+			var op = new AsyncOperation();
+			nextFrameInput.Add(() => { LoadScene(name, additive); op.progress = 1f; op.isDone = true; });
+			return op;
+		}
+	}
+}

@@ -48,6 +48,8 @@ namespace Sylevik.ScoreKeeper
 
 		public CollectivePropertyBase (SaveData.VariantDictionary parent, Identifier<T> id) : base (parent, id)
 		{
+			// The stored value is the base, so the first update leaves it as it was.
+			_currentBase = parent.Get (id);
 			UpdateValue ();
 		}
 

@@ -35,6 +35,6 @@ namespace Sylevik.ScoreKeeper
 
         bool IProperty<double>.lockStat { get { return base.lockStat; } set { base.lockStat = value; } }
 
-        ScoreKeeper.VariantDictionary IProperty<double>.Parent { get { return base.Parent; } }
+        SaveData.VariantDictionary IProperty<double>.Parent { get { return base.Parent; } }
     }
 }

@@ -35,6 +35,6 @@ namespace Sylevik.ScoreKeeper
 
         bool IProperty<float>.lockStat { get { return base.lockStat; } set { base.lockStat = value; } }
 
-        ScoreKeeper.VariantDictionary IProperty<float>.Parent { get { return base.Parent; } }
+        SaveData.VariantDictionary IProperty<float>.Parent { get { return base.Parent; } }
     }
 }

@@ -35,6 +35,6 @@ namespace Sylevik.ScoreKeeper
 
         bool IProperty<long>.lockStat { get { return base.lockStat; } set { base.lockStat = value; } }
 
-        ScoreKeeper.VariantDictionary IProperty<long>.Parent { get { return base.Parent; } }
+        SaveData.VariantDictionary IProperty<long>.Parent { get { return base.Parent; } }
     }
 }

@@ -9,6 +9,11 @@ namespace Sylevik.ScoreKeeper
     {
         protected bool hasBeenAssigned = false;
 
+        protected MinValuePropertyBase(IProperty<T> monitoredProperty, VariantDictionary parent, Identifier<T> id) : base(parent, id)
+        {
+            monitoredProperty.onChange += ChangeHandler;
+        }
+
         public void ChangeHandler(T val)
         {
             this.Value = val;

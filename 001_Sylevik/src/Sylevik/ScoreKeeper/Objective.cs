@@ -146,6 +146,12 @@ namespace Sylevik.ScoreKeeper
 			}
 		}
 		
+		public void Listen(ScoreKeeperBase scoreKeeper) 
+		{
+			IProperty<ValType> prop = scoreKeeper.GetProperty<ValType>(propertyName);
+			prop.onChange += ChangeHandler;
+		}
+
 		public void StopListening(ScoreKeeperBase scoreKeeper) 
 		{
 			IProperty<ValType> prop = scoreKeeper.GetProperty<ValType>(propertyName);

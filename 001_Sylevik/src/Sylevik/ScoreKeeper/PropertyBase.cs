@@ -74,8 +74,9 @@ namespace Sylevik.ScoreKeeper
         protected virtual void SetValue(T oldValue, T newValue)
         {
             
-            // Setting an equal value fires nothing. A null old string throws on CompareTo.
-            if(oldValue.CompareTo(newValue) != 0)
+            // Setting an equal value fires nothing. A null old value (a string not yet set) takes
+            // any other value.
+            if(oldValue == null ? newValue != null : oldValue.CompareTo(newValue) != 0)
             {
                 // The will-change event fires before the stored value changes, so handlers still
                 // read the old value.

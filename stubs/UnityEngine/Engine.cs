@@ -301,7 +301,7 @@ namespace UnityEngine {
 				foreach (var f in t.GetFields(Declared)) {
 					if (f.IsStatic || f.IsLiteral || f.IsInitOnly) continue;
 					if (t.Assembly == typeof(Object).Assembly) {
-						if (f.Name == "_enabled" || f.DeclaringType == typeof(Behaviour)) f.SetValue(dst, f.GetValue(src));
+						if (f.Name == "_enabled" || f.DeclaringType == typeof(Behaviour) || f.IsDefined(typeof(SerializeField), false)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
 						continue;
 					}
 					if (!IsSerialized(f) && !typeof(Events.UnityEventBase).IsAssignableFrom(type)) continue;

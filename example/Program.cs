@@ -21,6 +21,7 @@ public static class Program
 		Console.WriteLine("Save data in " + data);
 
 		Scene.Build();
+		GameScene.Build();
 		StandIn.Frame();
 
 		string line;
@@ -33,13 +34,33 @@ public static class Program
 			{
 				case "wait": StandIn.Run(Number(words, 1, 1f)); break;
 				case "key": StandIn.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); StandIn.Run(0.1f); break;
+				case "button": StandIn.PressButton(words[1]); StandIn.Run(0.1f); break;
+				case "tap":
+				case "press":
+					var target = GameObject.Find(words[1]);
+					if (target == null) { Console.WriteLine("No active object named " + words[1]); break; }
+					StandIn.Tap(StandIn.ScreenPointOf(target));
+					StandIn.Run(0.1f);
+					break;
+				case "tapat": StandIn.Tap(new Vector2(Number(words, 1, 0f), Number(words, 2, 0f))); StandIn.Run(0.1f); break;
+				case "drag":
+					var middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+					var half = new Vector2(Number(words, 1, 0f), Number(words, 2, 0f)) / 2f;
+					StandIn.Drag(middle - half, middle + half);
+					StandIn.Run(0.5f);
+					break;
 				case "screen": PrintScreen(); break;
 				case "quit": return 0;
-				default: Console.WriteLine("Commands: wait S, key NAME, screen, quit"); break;
+				default: Console.WriteLine("Commands: wait S, tap NAME, tapat X Y, drag DX DY, press NAME, key NAME, button NAME, screen, quit"); break;
 			}
 		}
 		if (StandIn.QuitRequested) Console.WriteLine("The game has quit.");
 		return 0;
+	}
+
+	static string Flat(Vector3 v)
+	{
+		return "(" + v.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + v.z.ToString("0.0", CultureInfo.InvariantCulture) + ")";
 	}
 
 	static float Number(string[] words, int index, float fallback)
@@ -56,7 +77,18 @@ public static class Program
 			Console.WriteLine("stats: games " + stats.totalGamesCompleted + ", search time " + stats.totalSearchTime.ToString("0.0", CultureInfo.InvariantCulture)
 				+ "s, fastest " + stats.fastestSearchTime.ToString("0.0", CultureInfo.InvariantCulture) + "s, chosen "
 				+ string.Join(", ", stats.chosenOneCounts.Select(p => p.Key + " x" + p.Value)));
-		Console.WriteLine("seeker: " + (Lumpy.theChosenOne != null ? Lumpy.theChosenOne.characterName : "none"));
+		var theme = Locator.Get<ThemeController>();
+		Console.WriteLine("state: " + GameUIElement.currentState + ", theme: " + (theme != null ? theme.theme : "none")
+			+ ", seeker: " + (Lumpy.theChosenOne != null ? Lumpy.theChosenOne.characterName : "none"));
+		foreach (var lumpy in Lumpy.all)
+			Console.WriteLine(lumpy.name + " at " + Flat(lumpy.transform.position) + (lumpy.isTheChosenOne ? (lumpy.searching ? " searching" : " counting") : "")
+				+ (lumpy.hiding ? " hiding" + (lumpy.hidingSpot != null ? " at " + lumpy.hidingSpot.name : "") : "") + (lumpy.following ? " following" : ""));
+		var rig = Locator.Get<HideAndSeekCamera>();
+		if (rig != null)
+			Console.WriteLine("camera at " + Flat(rig.transform.position) + ", turned " + rig.rotator.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture) + " degrees");
+		var music = UnityEngine.Object.FindObjectOfType<LumpyMusicController>();
+		if (music != null && music.GetComponent<AudioSource>().isPlaying)
+			Console.WriteLine("music: " + music.GetComponent<AudioSource>().clip.name);
 	}
 }
 

@@ -275,7 +275,7 @@ namespace UnityEngine {
 			if (src.transform is RectTransform srt) {
 				var rt = new RectTransform();
 				ReplaceTransform(go, rt);
-				rt.anchorMin = srt.anchorMin; rt.anchorMax = srt.anchorMax; rt.pivot = srt.pivot; rt.sizeDelta = srt.sizeDelta;
+				rt.anchorMin = srt.anchorMin; rt.anchorMax = srt.anchorMax; rt.pivot = srt.pivot; rt.sizeDelta = srt.sizeDelta; rt.anchoredPosition = srt.anchoredPosition;
 				t = rt;
 			}
 			map[src.transform] = t;

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems): the event system, its handler interfaces and
 // event data, and the raycasters. Written from the project's calls; not Unity's code.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.EventSystems {
 	public interface IEventSystemHandler { }
@@ -58,6 +60,11 @@ namespace UnityEngine.EventSystems {
 
 		protected virtual void OnEnable() { if (current == null) current = this; }
 		protected virtual void OnDisable() { if (current == this) current = null; }
+		protected virtual void Update() {
+			if (current != this) return;
+			var module = GetComponent<BaseInputModule>();
+			if (module != null && module.isActiveAndEnabled) module.Process();
+		}
 
 		public bool IsPointerOverGameObject() { return pointerOverObject; }
 		public bool IsPointerOverGameObject(int pointerId) { return pointerOverObject; }
@@ -90,6 +97,81 @@ namespace UnityEngine.EventSystems {
 		}
 	}
 
-	public abstract class BaseInputModule : UIBehaviour { }
-	public class StandaloneInputModule : BaseInputModule { }
+	public abstract class BaseInputModule : UIBehaviour {
+		public abstract void Process();
+	}
+
+	/// <summary>
+	/// Turns the mouse (the host's taps and drags) and the Submit button into pointer events, as Unity's
+	/// module does: the nearest raycast result gets the press, click and drag handlers up its hierarchy.
+	/// </summary>
+	public class StandaloneInputModule : BaseInputModule {
+		public string submitButton { get; set; } = "Submit";
+		PointerEventData pointer;
+		const float dragThreshold = 5f;
+
+		protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
+
+		static GameObject Handler<T>(GameObject go) where T : IEventSystemHandler {
+			for (var t = go == null ? null : go.transform; t != null; t = t.parent)
+				if (t.gameObject.GetComponents<T>().Any(h => !(h is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+			return null;
+		}
+
+		static void Execute<T>(GameObject go, Action<T> call) where T : IEventSystemHandler {
+			if (go == null) return;
+			foreach (var h in go.GetComponents<T>())
+				if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h);
+		}
+
+		/// <summary>The nearest hit: overlay canvases first, then everything else by distance from the camera.</summary>
+		static RaycastResult RaycastAll(PointerEventData data) {
+			var results = new List<RaycastResult>();
+			foreach (var r in Object.FindObjectsOfType<BaseRaycaster>()) r.Raycast(data, results);
+			return results.OrderBy(h => h.module is UI.GraphicRaycaster g && g.overlay ? 0 : 1).ThenBy(h => h.distance).FirstOrDefault();
+		}
+
+		public override void Process() {
+			var system = eventSystem;
+			if (Input.GetButtonDown(submitButton) && system.currentSelectedGameObject != null)
+				Execute<ISubmitHandler>(system.currentSelectedGameObject, h => h.OnSubmit(new BaseEventData(system)));
+
+			Vector2 position = Input.mousePosition;
+			if (Input.GetMouseButtonDown(0)) {
+				pointer = new PointerEventData(system) { position = position, pressPosition = position, delta = Vector2.zero };
+				var hit = RaycastAll(pointer);
+				pointer.pointerCurrentRaycast = pointer.pointerPressRaycast = hit;
+				system.pointerOverObject = hit.gameObject != null;
+				var down = Handler<IPointerDownHandler>(hit.gameObject);
+				Execute<IPointerDownHandler>(down, h => h.OnPointerDown(pointer));
+				pointer.pointerPress = Handler<IPointerClickHandler>(hit.gameObject) ?? down;
+				pointer.pointerDrag = Handler<IDragHandler>(hit.gameObject);
+				if (hit.gameObject != null && Handler<ISelectHandler>(hit.gameObject) == null) system.SetSelectedGameObject(null);
+				return;
+			}
+			if (pointer == null) return;
+			pointer.delta = position - pointer.position;
+			pointer.position = position;
+			if (pointer.pointerDrag != null && !pointer.dragging && (position - pointer.pressPosition).magnitude >= dragThreshold) {
+				Execute<IBeginDragHandler>(pointer.pointerDrag, h => h.OnBeginDrag(pointer));
+				pointer.dragging = true;
+				if (pointer.pointerPress != pointer.pointerDrag) {
+					Execute<IPointerUpHandler>(pointer.pointerPress, h => h.OnPointerUp(pointer));
+					pointer.pointerPress = null;
+				}
+			}
+			if (pointer.dragging && pointer.delta.sqrMagnitude > 0f)
+				Execute<IDragHandler>(pointer.pointerDrag, h => h.OnDrag(pointer));
+			if (Input.GetMouseButtonUp(0)) {
+				var hit = RaycastAll(pointer);
+				pointer.pointerCurrentRaycast = hit;
+				Execute<IPointerUpHandler>(pointer.pointerPress, h => h.OnPointerUp(pointer));
+				if (pointer.pointerPress != null && Handler<IPointerClickHandler>(hit.gameObject) == pointer.pointerPress)
+					Execute<IPointerClickHandler>(pointer.pointerPress, h => h.OnPointerClick(pointer));
+				if (pointer.dragging) Execute<IEndDragHandler>(pointer.pointerDrag, h => h.OnEndDrag(pointer));
+				pointer = null;
+				system.pointerOverObject = false;
+			}
+		}
+	}
 }

@@ -70,6 +70,39 @@ namespace UnityEngine {
 				nextFrameInput.Add(() => Input.held.Remove(name));
 			});
 		}
+		/// <summary>A press of the pointer at a screen point in the next frame, released in the one after.</summary>
+		public static void Tap(Vector2 screenPoint) {
+			nextFrameInput.Add(() => {
+				Input.mousePosition = screenPoint;
+				Input.held.Add("Mouse0");
+				nextFrameInput.Add(() => Input.held.Remove("Mouse0"));
+			});
+		}
+
+		/// <summary>A press at from, moved to to over the given frames, then released.</summary>
+		public static void Drag(Vector2 from, Vector2 to, int frames = 10) {
+			nextFrameInput.Add(() => {
+				Input.mousePosition = from;
+				Input.held.Add("Mouse0");
+				DragStep(from, to, frames, 1);
+			});
+		}
+		static void DragStep(Vector2 from, Vector2 to, int frames, int step) {
+			nextFrameInput.Add(() => {
+				Input.mousePosition = Vector2.Lerp(from, to, (float)step / frames);
+				if (step < frames) DragStep(from, to, frames, step + 1);
+				else nextFrameInput.Add(() => Input.held.Remove("Mouse0"));
+			});
+		}
+
+		/// <summary>Where an object is on the screen: the middle of a UI rectangle, else its collider's or position's projection by the main camera.</summary>
+		public static Vector2 ScreenPointOf(GameObject go) {
+			if (go.transform is RectTransform rt) return rt.ScreenRect().center;
+			var collider = go.GetComponent<Collider>();
+			var world = collider != null ? collider.bounds.center : go.transform.position;
+			return Camera.main.WorldToScreenPoint(world);
+		}
+
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void SetTouches(params Touch[] touches) { Input.currentTouches = touches; }
 		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }

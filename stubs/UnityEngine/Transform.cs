@@ -129,14 +129,25 @@ namespace UnityEngine {
 		}
 	}
 
+	/// <summary>A UI rectangle laid out in its parent's rectangle by anchors, pivot, size and position; a root one covers the screen.</summary>
 	public sealed class RectTransform : Transform {
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 sizeDelta = new Vector2(100f, 100f);
-		public Vector2 anchoredPosition {
-			get { return new Vector2(localPosition.x, localPosition.y); }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+		public Vector2 anchoredPosition { get; set; }
+
+		/// <summary>The rectangle in screen pixels.</summary>
+		internal Rect ScreenRect() {
+			var p = parent as RectTransform;
+			if (p == null) return new Rect(0f, 0f, Screen.width, Screen.height);
+			var pr = p.ScreenRect();
+			var amin = new Vector2(pr.x + anchorMin.x * pr.width, pr.y + anchorMin.y * pr.height);
+			var amax = new Vector2(pr.x + anchorMax.x * pr.width, pr.y + anchorMax.y * pr.height);
+			var size = amax - amin + sizeDelta;
+			var pivotPos = amin + Vector2.Scale(amax - amin, pivot) + anchoredPosition;
+			return new Rect(pivotPos.x - size.x * pivot.x, pivotPos.y - size.y * pivot.y, size.x, size.y);
 		}
+		public Rect rect { get { var r = ScreenRect(); return new Rect(-r.width * pivot.x, -r.height * pivot.y, r.width, r.height); } }
 	}
 }

@@ -12,6 +12,7 @@ namespace UnityEngine {
 	public sealed class Canvas : Behaviour {
 		public RenderMode renderMode { get; set; }
 		public Camera worldCamera { get; set; }
+		public float planeDistance { get; set; } = 100f;
 		public int sortingOrder { get; set; }
 	}
 	public sealed class CanvasGroup : Behaviour {
@@ -88,7 +89,20 @@ namespace UnityEngine.UI {
 		}
 	}
 
+	/// <summary>Hits the raycast-target graphics under its canvas whose screen rectangle holds the point, topmost first.</summary>
 	public class GraphicRaycaster : BaseRaycaster {
-		public override void Raycast(PointerEventData eventData, System.Collections.Generic.List<RaycastResult> resultAppendList) { }
+		internal bool overlay { get { var c = GetComponent<Canvas>(); return c == null || c.renderMode == RenderMode.ScreenSpaceOverlay; } }
+		public override void Raycast(PointerEventData eventData, System.Collections.Generic.List<RaycastResult> resultAppendList) {
+			var canvas = GetComponent<Canvas>();
+			float distance = overlay ? 0f : canvas.planeDistance;
+			var graphics = GetComponentsInChildren<Graphic>();
+			for (int i = graphics.Length - 1; i >= 0; i--) {
+				var g = graphics[i];
+				var group = g.GetComponentInParent<CanvasGroup>();
+				if (!g.raycastTarget || !g.isActiveAndEnabled || g.rectTransform == null || (group != null && !group.blocksRaycasts)) continue;
+				if (g.rectTransform.ScreenRect().Contains(eventData.position))
+					resultAppendList.Add(new RaycastResult { gameObject = g.gameObject, module = this, distance = distance, screenPosition = eventData.position });
+			}
+		}
 	}
 }

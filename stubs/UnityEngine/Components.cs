@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): audio sources and clips, legacy Animation, NavMeshAgent,
+// Stand-in for the Unity engine (UnityEngine): audio sources and clips, legacy Animation, Animator, NavMeshAgent,
 // and the rendering components, which keep their values and draw nothing. Written from the project's
 // calls; not Unity's code.
 using System.Collections;
@@ -139,6 +139,22 @@ namespace UnityEngine {
 				else if (s.time > s.length || s.time < 0f) { s.enabled = false; s.time = Mathf.Clamp(s.time, 0f, s.length); }
 			}
 		}
+	}
+
+	/// <summary>An animator controller as the host builds it: its layers by name, the base layer first.</summary>
+	public class RuntimeAnimatorController : Object {
+		public readonly List<string> layers = new List<string> { "Base Layer" };
+	}
+
+	/// <summary>Animator: keeps its speed and the weights of its controller's layers.</summary>
+	public class Animator : Behaviour {
+		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public float speed { get; set; } = 1f;
+		public int layerCount { get { return runtimeAnimatorController == null ? 0 : runtimeAnimatorController.layers.Count; } }
+		public string GetLayerName(int layerIndex) { return runtimeAnimatorController.layers[layerIndex]; }
+		public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out var w) ? w : layerIndex == 0 ? 1f : 0f; }
+		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
 	}
 
 	/// <summary>

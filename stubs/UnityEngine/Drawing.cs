@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): the drawing calls (Gizmos, GUI, Graphics), which draw
 // nothing here, and the Android bridge, which has no device behind it. Written from the project's calls.
+// GUI keeps the labels of the last repaint so the host can read what would be on screen.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public static class Gizmos {
 		public static Color color { get; set; } = Color.white;
@@ -10,6 +13,33 @@ namespace UnityEngine {
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+
+	public enum EventType { KeyDown = 4, Repaint = 7 }
+
+	/// <summary>The GUI event that OnGUI is handling: a key pressed this frame, or the repaint.</summary>
+	public sealed class Event {
+		public static Event current { get; internal set; }
+		public EventType type { get; internal set; }
+		public KeyCode keyCode { get; internal set; }
+	}
+
+	public sealed class GUIStyleState {
+		public Color textColor { get; set; } = new Color(0f, 0f, 0f, 1f);
+	}
+
+	public sealed class GUIStyle {
+		public TextAnchor alignment { get; set; }
+		public int fontSize { get; set; }
+		public GUIStyleState normal { get; set; } = new GUIStyleState();
+	}
+
+	public static class GUI {
+		/// <summary>The text and colour of each label of the last repaint.</summary>
+		internal static readonly List<KeyValuePair<string, Color>> labels = new List<KeyValuePair<string, Color>>();
+		public static void Label(Rect position, string text, GUIStyle style) {
+			if (Event.current != null && Event.current.type == EventType.Repaint) labels.Add(new KeyValuePair<string, Color>(text, style.normal.textColor));
+		}
 	}
 
 	public static class Graphics {

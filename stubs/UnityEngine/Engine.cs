@@ -30,7 +30,7 @@ namespace UnityEngine {
 			foreach (var go in gameObjects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
 			foreach (var so in scriptableObjects.ToArray()) DestroyNow(so);
 			gameObjects.Clear(); scriptableObjects.Clear(); coroutines.Clear(); invokes.Clear();
-			pendingDestroys.Clear(); awoken.Clear(); started.Clear();
+			pendingDestroys.Clear(); awoken.Clear(); started.Clear(); GUI.labels.Clear();
 		}
 
 		/// <summary>Objects of the running scene: not assets, not destroyed.</summary>
@@ -418,6 +418,12 @@ namespace UnityEngine {
 			foreach (var part in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<IFrameUpdate>()).ToArray())
 				if (!(part is Behaviour b) || b.isActiveAndEnabled) part.EngineUpdate();
 			Each("LateUpdate");
+			foreach (var key in Input.held.ToArray())
+				if (!Input.heldBefore.Contains(key) && Enum.TryParse<KeyCode>(key, out var code)) { Event.current = new Event { type = EventType.KeyDown, keyCode = code }; Each("OnGUI"); }
+			Event.current = new Event { type = EventType.Repaint };
+			GUI.labels.Clear();
+			Each("OnGUI");
+			Event.current = null;
 			RunCoroutines(true);
 			foreach (var pair in pendingDestroys.ToArray())
 				if (pair.Value <= Time.time) { pendingDestroys.Remove(pair); DestroyNow(pair.Key); }

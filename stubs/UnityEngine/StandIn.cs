@@ -19,6 +19,8 @@ namespace UnityEngine {
 		/// <summary>A folder of text resources for Resources.Load.</summary>
 		public static string ResourcesFolder { get; set; }
 		public static bool QuitRequested { get { return quitRequested; } }
+		/// <summary>The text and colour of each GUI label that the last frame's OnGUI drew.</summary>
+		public static IList<KeyValuePair<string, Color>> Labels { get { return GUI.labels.AsReadOnly(); } }
 
 		public static string PersistentDataPath {
 			get { return Application.persistentDataPath; }

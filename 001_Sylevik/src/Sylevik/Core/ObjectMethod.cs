@@ -236,7 +236,9 @@ public class ObjectMethod {
 				args[i] = parameters[i].stringValue;
 			} else if (type == typeof(UnityEngine.Color)) {
 				args[i] = parameters[i].colorValue;
-			} else if (type == typeof(UnityEngine.Vector2) || type == typeof(UnityEngine.Vector3)) {
+			} else if (type == typeof(UnityEngine.Vector2)) {
+				args[i] = (UnityEngine.Vector2)parameters[i].vectorValue;
+			} else if (type == typeof(UnityEngine.Vector3)) {
 				args[i] = parameters[i].vectorValue;
 			} else if (type == typeof(UnityEngine.Quaternion)) {
 				args[i] = parameters[i].quaternionValue;

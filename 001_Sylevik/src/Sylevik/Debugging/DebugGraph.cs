@@ -23,8 +23,18 @@ namespace Sylevik.Debugging {
 			get { return 1.0f / steps; }
 		}
 
+		/// <summary>
+		/// Puts the newest value first, keeps at most steps values, and with autoRange widens min
+		/// and max to take it in.
+		/// </summary>
 		public void Add(float val) {
-
+			values.Insert(0, val);
+			if (values.Count > steps)
+				values.RemoveRange(steps, values.Count - steps);
+			if (autoRange) {
+				min = Mathf.Min(min, val);
+				max = Mathf.Max(max, val);
+			}
 		}
 
 		/// <summary>

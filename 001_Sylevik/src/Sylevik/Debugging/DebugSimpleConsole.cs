@@ -91,8 +91,10 @@ namespace Sylevik.Debugging {
 		/// </summary>
 		void Awake() {
 			if(Application.isPlaying){
+				// One subscription serves every console; OnDestroy drops it with the last one.
+				if (instances.Count == 0)
+					Application.logMessageReceived += HandleLog;
 				instances.Add(this);
-				Application.logMessageReceived += HandleLog;
 				_Enabled = PlayerPrefs.GetInt("DebugSimpleConsoleEnabled", (startEnabled ? 1 : 0)) == 1;
 			}
 		}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace Sylevik.Core.Extensions
 {
@@ -14,6 +15,18 @@ namespace Sylevik.Core.Extensions
 				foreach (var pair in right)
 					merged[pair.Key] = pair.Value;
 			return merged;
+		}
+
+		/// <summary>
+		/// A new list holding a copy of each element, so the copies can change without touching the originals.
+		/// </summary>
+		public static List<T> DeepClone<T>(this List<T> list) where T : class
+		{
+			var clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+			var copies = new List<T>(list.Count);
+			foreach (T item in list)
+				copies.Add(item == null ? null : (T)clone.Invoke(item, null));
+			return copies;
 		}
 	}
 }

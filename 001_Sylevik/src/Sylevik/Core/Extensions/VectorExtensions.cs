@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Sylevik.Core.Extensions
+{
+	public static class VectorExtensions
+	{
+		/// <summary>
+		/// Lerps each axis from the vector toward the target by that axis of t.
+		/// </summary>
+		public static Vector3 Lerp3D(this Vector3 from, Vector3 to, Vector3 t)
+		{
+			return new Vector3(Mathf.Lerp(from.x, to.x, t.x), Mathf.Lerp(from.y, to.y, t.y), Mathf.Lerp(from.z, to.z, t.z));
+		}
+	}
+}

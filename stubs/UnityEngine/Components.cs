@@ -37,15 +37,16 @@ namespace UnityEngine {
 		public float maxDistance { get; set; } = 500f;
 		public float spatialBlend { get; set; }
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
-		bool paused;
+		/// <summary>True while the clip plays or a one-shot sounds, as in Unity.</summary>
+		public bool isPlaying { get { return playing || oneShotsLeft.Count > 0; } }
+		bool playing, paused;
 		readonly List<float> oneShotsLeft = new List<float>();
 
-		public void Play() { if (clip == null) return; time = 0f; isPlaying = true; paused = false; }
+		public void Play() { if (clip == null) return; time = 0f; playing = true; paused = false; }
 		public void Play(ulong delay) { Play(); }
-		public void Stop() { isPlaying = false; paused = false; time = 0f; }
-		public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
-		public void UnPause() { if (paused) { isPlaying = true; paused = false; } }
+		public void Stop() { playing = false; paused = false; time = 0f; oneShotsLeft.Clear(); }
+		public void Pause() { if (playing) { playing = false; paused = true; } }
+		public void UnPause() { if (paused) { playing = true; paused = false; } }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShotsLeft.Add(clip.length); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
@@ -54,13 +55,21 @@ namespace UnityEngine {
 		void IFrameUpdate.EngineUpdate() {
 			float step = Time.deltaTime * Mathf.Abs(pitch);
 			for (int i = oneShotsLeft.Count - 1; i >= 0; i--) if ((oneShotsLeft[i] -= step) <= 0f) oneShotsLeft.RemoveAt(i);
-			if (!isPlaying) return;
+			if (!playing) return;
 			time += step;
 			if (time >= clip.length) {
 				if (loop && clip.length > 0f) time %= clip.length;
-				else { isPlaying = false; time = 0f; }
+				else { playing = false; time = 0f; }
 			}
 		}
+	}
+
+	public sealed class AudioLowPassFilter : Behaviour {
+		public float cutoffFrequency { get; set; } = 5000f;
+	}
+
+	public sealed class AudioHighPassFilter : Behaviour {
+		public float cutoffFrequency { get; set; } = 5000f;
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }

@@ -31,6 +31,7 @@ public abstract class GameTest : IDisposable
 		StandIn.PersistentDataPath = dataPath;
 		typeof(HideSeekServiceProvider).GetField("provided", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		((System.Collections.IDictionary)typeof(Locator).GetField("services", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		((System.Collections.IDictionary)typeof(Sylevik.Audio.AudioManager).GetField("_instances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 
 	public void Dispose()

@@ -110,7 +110,8 @@ namespace UnityEngine {
 		public static int targetFrameRate { get; set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
 
-		public static void Quit() { StandIn.quitRequested = true; Debug.Log("Application.Quit"); }
+		/// <summary>Ends the loop; as in Unity, the PlayerPrefs are written to disk on quitting.</summary>
+		public static void Quit() { StandIn.quitRequested = true; PlayerPrefs.Save(); Debug.Log("Application.Quit"); }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		public static void LoadLevel(string name) { StandIn.LoadScene(name, false); }

@@ -33,6 +33,7 @@ namespace Sylevik.Audio
 		private static Dictionary<string, Type> defaultTypes = new Dictionary<string, Type>()
 		{
 			{ "Music", Type.Music },
+			{ "Narration", Type.Narration },
 		};
 		
 		public Type type;

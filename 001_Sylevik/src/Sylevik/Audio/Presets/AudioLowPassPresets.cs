@@ -31,7 +31,7 @@ namespace Sylevik.Audio.Presets
 					{
 						filter.enabled = false;
 					}
-					else if (!filter.enabled)
+					else if (value < 22000f && !filter.enabled)
 					{
 						filter.enabled = true;
 					}

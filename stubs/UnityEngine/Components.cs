@@ -247,7 +247,28 @@ namespace UnityEngine {
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+		/// <summary>Takes the size of PNG or JPEG data (the pixels are not decoded); false for other data.</summary>
+		public bool LoadImage(byte[] data) {
+			int w = 0, h = 0;
+			if (data == null) return false;
+			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
+				w = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+				h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+			} else if (data.Length > 3 && data[0] == 0xFF && data[1] == 0xD8) {
+				// the segments up to the first start-of-frame, which holds the height and width
+				for (int i = 2; i + 8 < data.Length && data[i] == 0xFF; i += 2 + ((data[i + 2] << 8) | data[i + 3])) {
+					int marker = data[i + 1];
+					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC) {
+						h = (data[i + 5] << 8) | data[i + 6];
+						w = (data[i + 7] << 8) | data[i + 8];
+						break;
+					}
+				}
+			}
+			if (w <= 0 || h <= 0) return false;
+			width = w; height = h; pixels = new Color[w * h];
+			return true;
+		}
 	}
 	public class RenderTexture : Texture {
 		public static RenderTexture active { get; set; }

@@ -11,6 +11,7 @@
 using UnityEngine;
 
 using GameItem = Sylevik.GameItems.GameItem;
+using Unlockable = Sylevik.GameItems.Unlockable;
 using System;
 
 #endregion

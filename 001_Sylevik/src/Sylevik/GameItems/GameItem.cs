@@ -1,10 +1,8 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Sylevik.Tools;
 using System.Linq;
 using Sylevik.Core;
-using Sylevik.Core.Attributes;
 
 namespace Sylevik.GameItems {
 	/// <summary>

@@ -35,7 +35,7 @@ namespace Sylevik.GameItems {
 				Debug.LogError("List of proxies is not the same length as the filtered GameItems", this);
 			}
 
-			AssignItems(items, proxies);
+			AssignItems(filtered, proxies);
 
 			return proxies;
 		}

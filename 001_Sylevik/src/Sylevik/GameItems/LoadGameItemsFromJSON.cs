@@ -5,7 +5,6 @@ using Sylevik.Core.Events;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Sylevik.Collections;
 
 namespace Sylevik.GameItems {
 	public class LoadGameItemsFromJSON : MethodTriggerBase {

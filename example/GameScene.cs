@@ -152,7 +152,7 @@ public static class GameScene
 		};
 		var themePanel = StatePanel(ui, "ThemeSelectPanel", "Pick a theme, then Play", GameUIElement.State.ThemeSelect);
 		StatePanel(ui, "CharacterSelectPanel", "Tap a Lumpy to be the seeker", GameUIElement.State.CharacterSelect);
-		var countdownCaption = StatePanel(ui, "CountdownPanel", "The seeker is counting...", GameUIElement.State.Countdown).GetComponentInChildren<Text>();
+		var countdownCaption = StatePanel(ui, "CountdownPanel", "The seeker is counting...", GameUIElement.State.Countdown).GetComponentInChildren<Text>(true);
 		countdownController.onCountBegin.AddPersistentListener(countdownCaption, "set_text", "3... 2... 1...");
 		StatePanel(ui, "MainGamePanel", "Find the others! Tap the ground to walk", GameUIElement.State.MainGame);
 		var endPanel = StatePanel(ui, "EndGamePanel", "Everyone was found!", GameUIElement.State.EndGame);

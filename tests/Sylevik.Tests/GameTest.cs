@@ -30,6 +30,8 @@ public abstract class GameTest : IDisposable
 		StandIn.Output = log;
 		StandIn.PersistentDataPath = dataPath;
 		typeof(HideSeekServiceProvider).GetField("provided", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Lumpy.theChosenOne = null;
+		Lumpy.congaLine.Clear();
 		((System.Collections.IDictionary)typeof(Locator).GetField("services", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		((System.Collections.IDictionary)typeof(Sylevik.Audio.AudioManager).GetField("_instances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}

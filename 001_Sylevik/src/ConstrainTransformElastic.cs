@@ -53,7 +53,8 @@ public class ConstrainTransformElastic : ConstrainTransform
 
     void LateUpdate()
     {
-        var newLocalPosition = bounds.GetConstrainedPosition(transform, center, size, out _outOfBounds);
+        var newPosition = bounds.GetConstrainedPosition(transform, center, size, out _outOfBounds);
+        var newLocalPosition = transform.parent != null ? transform.parent.InverseTransformPoint(newPosition) : newPosition;
         if (_outOfBounds)
         {
             // Overshoot past the bound, in local space.

@@ -24,9 +24,7 @@ public class MatchTransformLocal : MatchTransformBase
 
     protected override bool ShouldSleep() 
     {
-        // With ||, the object counts as asleep as soon as either position or rotation stops
-        // changing, even if the other is still moving.
-        return lastPosition == transform.localPosition || lastRotation == transform.localRotation;
+        return lastPosition == transform.localPosition && lastRotation == transform.localRotation;
     }
 
     protected override void UpdateLastValues() 

@@ -44,8 +44,7 @@ public class MatchTransformWorld : MatchTransformBase
 
     protected override bool ShouldSleep() 
     {
-        // With ||, the object sleeps when either position or rotation stops changing.
-        return lastPosition == transform.position || lastRotation == transform.rotation;
+        return lastPosition == transform.position && lastRotation == transform.rotation;
     }
 
     protected override void UpdateLastValues() 

@@ -102,6 +102,7 @@ namespace UnityEngine {
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
+		bool started;
 
 		public AnimationState this[string name] {
 			get {
@@ -131,6 +132,8 @@ namespace UnityEngine {
 		public IEnumerator GetEnumerator() { if (clip != null) _ = this[clip.name]; return states.ToList().GetEnumerator(); }
 
 		void IFrameUpdate.EngineUpdate() {
+			// The default clip starts by itself on the first frame, unless something already plays.
+			if (!started) { started = true; if (playAutomatically && !isPlaying) Play(); }
 			foreach (var s in states.Where(x => x.enabled).ToArray()) {
 				s.time += Time.deltaTime * s.speed;
 				var wrap = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;

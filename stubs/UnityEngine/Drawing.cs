@@ -17,6 +17,11 @@ namespace UnityEngine {
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 
+	/// <summary>Static batching only changes how meshes are drawn, so nothing is combined here.</summary>
+	public static class StaticBatchingUtility {
+		public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
+	}
+
 	/// <summary>The Android Java bridge; nothing answers a call here.</summary>
 	public class AndroidJavaObject : System.IDisposable {
 		public AndroidJavaObject(string className, params object[] args) { }

@@ -148,9 +148,7 @@ namespace Sylevik.Math
 				total += values[i];
 			}
 			total /= values.Count;
-			// Only x and y are clamped and returned, so the averaged z component is always dropped
-			// to 0.
-			return ((Vector2)(total * weight)).Clamp((Vector2)(-max), (Vector2)max);
+			return Vector3.Max(-max, Vector3.Min(total * weight, max));
 		}
 
 		public override void Decay()

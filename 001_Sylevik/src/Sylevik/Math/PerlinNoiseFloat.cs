@@ -20,8 +20,6 @@ namespace Sylevik.Math
 
 		public PerlinNoiseFloat()
 		{
-			// The curve is fixed here, at construction. interpolation, whether changed later or
-			// set by serialization afterwards, is not picked up again.
 			interpFunc = Interpolate.GetFunction(interpolation);
 		}
 
@@ -46,7 +44,7 @@ namespace Sylevik.Math
 			// Unity's PerlinNoise returns roughly 0..1 but can slightly overshoot, so val may go a
 			// little past min or max.
 			val = Mathf.PerlinNoise(noiseVector.x, noiseVector.y);
-			val = interpFunc(min, (max - min), val);
+			val = Interpolate.GetFunction(interpolation)(min, (max - min), val);
 		}
 	}
 }

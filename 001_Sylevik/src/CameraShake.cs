@@ -53,7 +53,7 @@ public class CameraShake : TimeSourceBehaviour
         timeLeft = duration;
 
         // Otherwise the rest pose stays the one captured in Awake.
-        if (useDynamicPositioning)
+        if (useDynamicPositioning && !isShaking)
         {
             initialPos = transform.localPosition;
             initialRot = transform.localRotation;

@@ -1,4 +1,5 @@
 using Sylevik;
+using Sylevik.Math;
 using UnityEngine;
 using Xunit;
 
@@ -83,5 +84,28 @@ public class MotionTests : LooseComponentTest
 		Near(new Vector3(1, 0, 0), reset.transform.localPosition);
 		Assert.True(reset.transform.rotation == Quaternion.identity);
 		Near(Vector3.one, reset.transform.localScale);
+	}
+
+	[Fact]
+	public void MoveAndRotateGoByTheirRates()
+	{
+		var mover = Build<Move>("Mover", m => { m.direction = new Vector3(0, 0, 2); m.speed = 3; });
+		var stepper = Build<Move>("Stepper", m => { m.direction = Vector3.up; m.speed = 0.1f; m.fixedUpdate = true; m.worldSpace = true; });
+		var spinner = Build<Rotate>("Spinner", r => { r.offset = 10; r.rate = 45; });
+		var noisy = Build<RotateWithNoise>("Noisy", r => { r.rate = 100; r.noise = new PerlinNoiseFloat(0.5f, 0.5f); });
+		StandIn.Run(2);
+		Near(new Vector3(0, 0, 6), mover.transform.position, 0.01f);
+		Assert.True(stepper.transform.position.y > 0);
+		Near(100, spinner.transform.eulerAngles.y, 0.1f);
+		Near(100, noisy.transform.eulerAngles.y, 0.1f);
+
+		mover.timeSource.paused = true;
+		StandIn.Run(1);
+		Near(new Vector3(0, 0, 6), mover.transform.position, 0.01f);
+		mover.timeSource.paused = false;
+		mover.SetDirection(new Vector3(-5, 0, 0));
+		mover.SetSpeed(1);
+		StandIn.Run(1);
+		Near(new Vector3(-1, 0, 6), mover.transform.position, 0.01f);
 	}
 }

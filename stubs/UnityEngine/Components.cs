@@ -25,6 +25,10 @@ namespace UnityEngine {
 		public static bool pause { get; set; }
 	}
 
+	public class AudioLowPassFilter : Behaviour {
+		public float cutoffFrequency { get; set; } = 5000f;
+	}
+
 	public class AudioSource : Behaviour, IFrameUpdate {
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;

@@ -59,7 +59,11 @@ namespace UnityEngine {
 			}
 			foreach (var so in Engine.scriptableObjects)
 				if (type.IsInstanceOfType(so) && !so.destroyed) found.Add(so);
-			return found.ToArray();
+			// As in Unity, the array's element type is the type asked for.
+			if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
+			var typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): colliders with world bounds, rigidbodies that keep their
-// values, and ray and overlap queries against the colliders. Written from the project's calls; not Unity's code.
+// values and move by their velocity, and ray and overlap queries against the colliders. Written from the
+// project's calls; not Unity's code.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -107,7 +108,8 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Rigidbody : Component {
+	public class Rigidbody : Component, IFrameUpdate {
+		static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
@@ -126,6 +128,13 @@ namespace UnityEngine {
 		}
 		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+
+		/// <summary>The physics step: a body that isn't kinematic goes by its velocity, falling if it uses gravity.</summary>
+		void IFrameUpdate.EngineUpdate() {
+			if (isKinematic) return;
+			if (useGravity) velocity += gravity * Time.deltaTime;
+			transform.position += velocity * Time.deltaTime;
+		}
 	}
 
 	public static class Physics {

@@ -161,4 +161,30 @@ public class FollowTests : LooseComponentTest
 		StandIn.Run(3);
 		Near(new Vector3(0, 4, 0), damp.transform.position, 0.01f);
 	}
+
+	[Fact]
+	public void RigidbodyFollowChasesItsTargetAndPausesItsBody()
+	{
+		var target = Point("Target", new Vector3(10, 0, 0));
+		var follow = Build<RigidbodyFollow>("Ball", f => { f.gameObject.AddComponent<Rigidbody>().useGravity = false; f.target = target; f.force = 2; f.maxForce = 3; });
+		StandIn.Frame();
+		Assert.Equal(new Vector3(6, 0, 0), follow.rigidbody.velocity);
+		StandIn.Run(3);
+		Near(target.position, follow.transform.position, 0.1f);
+
+		target.position = new Vector3(10, 0, 10);
+		StandIn.Frame();
+		var velocity = follow.rigidbody.velocity;
+		follow.OnPause();
+		var paused = follow.transform.position;
+		StandIn.Run(1);
+		Assert.Equal(paused, follow.transform.position);
+		Assert.True(follow.rigidbody.isKinematic);
+
+		follow.OnUnpause();
+		Assert.False(follow.rigidbody.isKinematic);
+		Assert.Equal(velocity, follow.rigidbody.velocity);
+		StandIn.Run(3);
+		Near(target.position, follow.transform.position, 0.1f);
+	}
 }

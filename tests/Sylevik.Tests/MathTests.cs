@@ -109,6 +109,25 @@ public class MathTests : LooseComponentTest
 	}
 
 	[Fact]
+	public void DotProductDrivesTheLowPassFilter()
+	{
+		var listener = Point("Listener", Vector3.zero);
+		var dot = Build<DotProduct>("Facing", d => d.otherTransform = listener);
+		var control = Build<DotProductLowPassController>("Muffle", c => { c.filter = c.gameObject.AddComponent<AudioLowPassFilter>(); c.dotProduct = dot; c.accel = 100; });
+		StandIn.Frame();
+		Near(5000, control.filter.cutoffFrequency);
+
+		// Facing away, the curve clamps the negative alignment to its first key.
+		dot.transform.rotation = Quaternion.Euler(0, 180, 0);
+		StandIn.Frame();
+		Near(2000, control.filter.cutoffFrequency);
+		control.accel = 3;
+		dot.transform.rotation = Quaternion.Euler(0, 60, 0);
+		StandIn.Frame();
+		Near(2000 + 0.1f * 1500, control.filter.cutoffFrequency, 1);
+	}
+
+	[Fact]
 	public void DistanceToObjectReportsNearAndFarForANamedObject()
 	{
 		var events = new List<bool>();

@@ -15,8 +15,7 @@ public class MoveTo : MonoBehaviour
 	
 	IEnumerator MoveToOverSecondsCoroutine() 
 	{
-		// A duration of zero or less jumps straight to the destination and returns early, so
-		// finishedTrigger does not fire on this path.
+		// A duration of zero or less jumps straight to the destination and returns early.
 		if(seconds <= 0) 
 		{
 			if(localSpace) 
@@ -28,6 +27,7 @@ public class MoveTo : MonoBehaviour
 				transform.position = destination;
 			}
 
+			if(finishedTrigger != null) finishedTrigger.Fire();
 			yield break;
 		}
 

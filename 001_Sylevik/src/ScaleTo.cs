@@ -17,11 +17,11 @@ public class ScaleTo : MonoBehaviour
 
     IEnumerator ScaleToOverSecondsCoroutine() 
     {
-        // A duration of zero or less sets the scale at once and returns without firing
-        // finishedTrigger.
+        // A duration of zero or less sets the scale at once.
         if(seconds <= 0) 
         {
             transform.localScale = targetScale;
+            if(finishedTrigger != null) finishedTrigger.Fire();
             yield break;
         }
 

@@ -1,4 +1,5 @@
 using Sylevik;
+using Sylevik.Core;
 using UnityEngine;
 using Xunit;
 
@@ -138,16 +139,22 @@ public class FollowTests : LooseComponentTest
 		snap.smoothTime = 0.1f;
 		Transform changedTo = null;
 		snap.onTargetChange += t => changedTo = t;
+		var marker = Build<SetPosition>("Marker", p => p.position = new Vector3(0, 3, 0));
+		var trigger = group.AddComponent<SnapTransformGroupTrigger>();
+		trigger.snapper = snap;
+		trigger.targetChangedMethods = new[] { new ObjectMethod(marker, "Run") };
 		group.SetActive(true);
 
 		Near(new Vector3(9, 0, 0), snap.Position);
 		StandIn.Run(2);
 		Near(target.position, b.position, 0.01f);
 		Assert.Null(changedTo);
+		Assert.Equal(Vector3.zero, marker.transform.position);
 
 		target.position = new Vector3(7, 0, 0);
 		snap.UpdateClosestTransform();
 		Assert.Same(a, changedTo);
+		Assert.Equal(new Vector3(0, 3, 0), marker.transform.position);
 		StandIn.Run(2);
 		Near(target.position, a.position, 0.01f);
 	}

@@ -1,4 +1,5 @@
 using Sylevik;
+using Sylevik.Core;
 using Sylevik.Math;
 using UnityEngine;
 using Xunit;
@@ -107,5 +108,39 @@ public class MotionTests : LooseComponentTest
 		mover.SetSpeed(1);
 		StandIn.Run(1);
 		Near(new Vector3(-1, 0, 6), mover.transform.position, 0.01f);
+	}
+
+	[Fact]
+	public void MoveToAndScaleToFireTheirFinishedTriggers()
+	{
+		var flag = Build<SetPosition>("Flag", p => p.position = new Vector3(0, 9, 0));
+		var banner = Build<SetPosition>("Banner", p => p.position = new Vector3(0, 7, 0));
+		var onArrive = Build<MethodTrigger>("OnArrive", t => t.methods = new[] { new ObjectMethod(flag, "Run") });
+		var onGrown = Build<MethodTrigger>("OnGrown", t => t.methods = new[] { new ObjectMethod(banner, "Run") });
+		var mover = Build<MoveTo>("Mover");
+		var grower = Build<ScaleTo>("Grower");
+		StandIn.Frame();
+		mover.MoveToOverSeconds(new Vector3(4, 0, 0), 1, false, onArrive);
+		grower.ScaleToOverSeconds(new Vector3(3, 3, 3), 1, onGrown);
+
+		StandIn.Run(0.5f);
+		Near(2, mover.transform.position.x, 0.2f);
+		Near(2, grower.transform.localScale.x, 0.2f);
+		Assert.Equal(Vector3.zero, flag.transform.position);
+		Assert.Equal(Vector3.zero, banner.transform.position);
+		StandIn.Run(0.6f);
+		Assert.Equal(new Vector3(4, 0, 0), mover.transform.position);
+		Assert.Equal(new Vector3(3, 3, 3), grower.transform.localScale);
+		Assert.Equal(new Vector3(0, 9, 0), flag.transform.position);
+		Assert.Equal(new Vector3(0, 7, 0), banner.transform.position);
+
+		// An instant move or scale is finished too.
+		flag.transform.position = banner.transform.position = Vector3.zero;
+		mover.MoveToOverSeconds(new Vector3(1, 1, 1), 0, true, onArrive);
+		grower.ScaleToOverSeconds(Vector3.one, 0, onGrown);
+		Assert.Equal(new Vector3(1, 1, 1), mover.transform.localPosition);
+		Assert.Equal(Vector3.one, grower.transform.localScale);
+		Assert.Equal(new Vector3(0, 9, 0), flag.transform.position);
+		Assert.Equal(new Vector3(0, 7, 0), banner.transform.position);
 	}
 }

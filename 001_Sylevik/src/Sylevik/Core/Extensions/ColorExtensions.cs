@@ -5,12 +5,12 @@ namespace Sylevik.Core.Extensions
 	public static class ColorExtensions
 	{
 		/// <summary>
-		/// A copy of the colour with its alpha replaced.
+		/// The same colour with the given alpha.
 		/// </summary>
-		public static Color WithAlpha(this Color c, float a)
+		public static Color WithAlpha(this Color color, float alpha)
 		{
-			c.a = a;
-			return c;
+			color.a = alpha;
+			return color;
 		}
 	}
 }

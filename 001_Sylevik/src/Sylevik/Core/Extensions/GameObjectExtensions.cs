@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Sylevik.Core.Extensions
@@ -6,22 +5,36 @@ namespace Sylevik.Core.Extensions
 	public static class GameObjectExtensions
 	{
 		/// <summary>
-		/// The object itself and all its descendants, inactive ones included, parents before children.
+		/// The object's T, added first if it has none.
 		/// </summary>
-		public static GameObject[] GetChildren(this GameObject gameObject)
+		public static T GetOrAddComponent<T>(this GameObject go) where T : Component
 		{
-			var list = new List<GameObject>();
-			AddHierarchy(gameObject.transform, list);
-			return list.ToArray();
+			Component c = go.GetComponent(typeof(T));
+			return c != null ? (T)c : go.AddComponent<T>();
 		}
 
-		static void AddHierarchy(Transform t, List<GameObject> list)
+		/// <summary>
+		/// The object itself and all its descendants, inactive ones included.
+		/// </summary>
+		public static GameObject[] GetChildren(this GameObject go)
 		{
-			list.Add(t.gameObject);
-			for (int i = 0; i < t.childCount; i++)
-			{
-				AddHierarchy(t.GetChild(i), list);
-			}
+			Transform[] ts = go.GetComponentsInChildren<Transform>(true);
+			GameObject[] children = new GameObject[ts.Length];
+			for (int i = 0; i < ts.Length; i++)
+				children[i] = ts[i].gameObject;
+			return children;
+		}
+
+		public static void Destroy(this GameObject go, Behaviour[] targets)
+		{
+			for (int i = 0; i < targets.Length; i++)
+				Object.Destroy(targets[i]);
+		}
+
+		public static void DestroyImmediate(this GameObject go, Behaviour[] targets)
+		{
+			for (int i = 0; i < targets.Length; i++)
+				Object.DestroyImmediate(targets[i]);
 		}
 	}
 }

@@ -12,6 +12,12 @@ namespace UnityEngine {
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
+	/// <summary>The immediate-mode GUI, which draws nothing here.</summary>
+	public static class GUI {
+		public static int depth { get; set; }
+		public static void DrawTexture(Rect position, Texture image) { }
+	}
+
 	public static class Graphics {
 		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }

@@ -29,7 +29,7 @@ namespace Sylevik.Sequences
         /// This mirrors the half inverted cosine and eases from 1 down to 0. A zero interval gives
         /// 0.
         /// </summary>
-        public static Evaluator HalfCosineIntervalFunction          = (float elapsed, float interval) => { return 1.0f - ((0.5f * Mathf.Cos((1.0f * Mathf.PI) * (Mathf.Abs(interval) < Mathf.Epsilon ? 1.0f : elapsed / interval))) + 0.5f); };
+        public static Evaluator HalfCosineIntervalFunction          = (float elapsed, float interval) => { return (0.5f * Mathf.Cos((1.0f * Mathf.PI) * (Mathf.Abs(interval) < Mathf.Epsilon ? 1.0f : elapsed / interval))) + 0.5f; };
 
         public static float Evaluate(this IntervalFunction intervalFunction, float elapsedTime, float interval)
         {

@@ -279,8 +279,9 @@ namespace Sylevik.Sequences {
 					item.timer = 0.0f;
 					if(item.subsequences != null) {
 						foreach(var subsequence in item.subsequences) {
-							// A requeued subsequence item resets its children here as well, so
-							// their counts are ready when the item runs again.
+							// A requeued subsequence item gives its children back their items and
+							// counts here, so they replay in full when the item runs again.
+							subsequence.RequeueActionsForRepeat();
 							subsequence.repeatCount = subsequence.originalRepeatCount;
 						}
 					}
@@ -661,12 +662,23 @@ namespace Sylevik.Sequences {
 				onSequenceCompleted(this);
 				// Zeroing repeatCount first makes RecycleOrRequeueItem recycle every item instead
 				// of requeueing it, so the loop drains the queue. A subsequence whose parent still
-				// repeats would requeue and never drain.
+				// repeats moves its items to itemsForRequeue, which is recycled below.
 				repeatCount = 0;
 				while(sequence.Count > 0) {
 					var action = sequence.Peek();
 					RecycleOrRequeueItem(action);
 				}
+				foreach(var item in itemsForRequeue) {
+					item.Recycle();
+				}
+				itemsForRequeue.Clear();
+				
+				// A reused sequence starts as a new, running, top-level one.
+				isSubSequence = false;
+				parentSequence = null;
+				isRunning = true;
+				lastItem = null;
+				originalRepeatCount = 0;
 				
 				// Pushed before the remaining fields are reset, so the reset must stay inside this
 				// method to finish before any reuse.

@@ -169,6 +169,16 @@ public class Sequencer : MonoBehaviour {
 		return Contexts[contextName].Begin(sequenceName);
 	}
 	
+	/// <summary>
+	/// Runs a new unnamed sequence in the default context, creating the Sequencer if needed.
+	/// </summary>
+	public static Sequence RunNew() {
+		Create();
+		return RunNew(DefaultContextName);
+	}
+	
+	public const string DefaultContextName = "Default";
+	
 	public static Sequence RunNew(string contextName, string sequenceName = null) {
 		if(contextName == null) return null;
 		

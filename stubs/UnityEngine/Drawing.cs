@@ -34,7 +34,10 @@ namespace UnityEngine {
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 	}
 
+	/// <summary>The immediate-mode GUI: it draws nothing, but keeps the labels of the last repaint.</summary>
 	public static class GUI {
+		public static int depth { get; set; }
+		public static void DrawTexture(Rect position, Texture image) { }
 		/// <summary>The text and colour of each label of the last repaint.</summary>
 		internal static readonly List<KeyValuePair<string, Color>> labels = new List<KeyValuePair<string, Color>>();
 		public static void Label(Rect position, string text, GUIStyle style) {
@@ -45,6 +48,11 @@ namespace UnityEngine {
 	public static class Graphics {
 		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+	}
+
+	/// <summary>Static batching only changes how meshes are drawn, so nothing is combined here.</summary>
+	public static class StaticBatchingUtility {
+		public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
 	}
 
 	/// <summary>The Android Java bridge; nothing answers a call here.</summary>

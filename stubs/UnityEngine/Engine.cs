@@ -243,6 +243,7 @@ namespace UnityEngine {
 				Call(copy, "OnEnable", null, false);
 				return copy;
 			}
+			if (original is Material mat) return new Material(mat) { name = mat.name + "(Clone)" };
 			var sourceGo = original is Component comp ? comp.gameObject : original as GameObject;
 			if (sourceGo == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -418,6 +419,7 @@ namespace UnityEngine {
 			foreach (var part in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<IFrameUpdate>()).ToArray())
 				if (!(part is Behaviour b) || b.isActiveAndEnabled) part.EngineUpdate();
 			Each("LateUpdate");
+			RenderCameras();
 			foreach (var key in Input.held.ToArray())
 				if (!Input.heldBefore.Contains(key) && Enum.TryParse<KeyCode>(key, out var code)) { Event.current = new Event { type = EventType.KeyDown, keyCode = code }; Each("OnGUI"); }
 			Event.current = new Event { type = EventType.Repaint };
@@ -427,6 +429,16 @@ namespace UnityEngine {
 			RunCoroutines(true);
 			foreach (var pair in pendingDestroys.ToArray())
 				if (pair.Value <= Time.time) { pendingDestroys.Remove(pair); DestroyNow(pair.Key); }
+		}
+
+		/// <summary>Each enabled camera, lowest depth first, hands its image (nothing is drawn) to the OnRenderImage of its object's scripts.</summary>
+		static void RenderCameras() {
+			foreach (var cam in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Camera>()).Where(c => c.enabled).OrderBy(c => c.depth).ToArray())
+				foreach (var b in cam.gameObject.components.OfType<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToArray()) {
+					var m = FindMethod(b.GetType(), "OnRenderImage", 2);
+					try { m?.Invoke(b, new object[] { new RenderTexture { width = Screen.width, height = Screen.height }, null }); }
+					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+				}
 		}
 
 		internal static void LoadScene(Action build, bool additive) {

@@ -122,10 +122,19 @@ namespace UnityEngine {
 			Engine.LoadScene(build, additive);
 		}
 
+		/// <summary>An asynchronous load takes this many frames: its progress rises each frame, and the scene is built in the last.</summary>
+		const int AsyncLoadFrames = 4;
+
 		internal static AsyncOperation LoadSceneAsync(string name, bool additive) {
 			var op = new AsyncOperation();
-			nextFrameInput.Add(() => { LoadScene(name, additive); op.progress = 1f; op.isDone = true; });
+			LoadStep(op, name, additive, 1);
 			return op;
+		}
+		static void LoadStep(AsyncOperation op, string name, bool additive, int frame) {
+			nextFrameInput.Add(() => {
+				if (frame < AsyncLoadFrames) { op.progress = 0.9f * frame / AsyncLoadFrames; LoadStep(op, name, additive, frame + 1); }
+				else { LoadScene(name, additive); op.progress = 1f; op.isDone = true; }
+			});
 		}
 	}
 }

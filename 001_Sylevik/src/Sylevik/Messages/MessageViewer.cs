@@ -140,9 +140,11 @@ namespace Sylevik.Messages {
 		}
 		
 		/// <summary>
-		/// Hide events from views other than the current one are ignored.
+		/// Hide events from views other than the current one are ignored. The listener comes off
+		/// with each hide, so a reused view holds it once.
 		/// </summary>
 		private void MessageHidden(MessageView view) {
+			view.onHide.RemoveListener(MessageHidden);
 			if (view == currentView) {
 				currentView = null;
 				

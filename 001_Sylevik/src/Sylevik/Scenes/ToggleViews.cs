@@ -39,6 +39,8 @@ namespace Sylevik.Scenes {
 		public void LoadViews(System.Action callback = null) {
 			bool aLoaded = false;
 			bool bLoaded = false;
+			// Loads that finish within this call are answered once by the check at the end.
+			bool waiting = false;
 			
 			if (ctrlA == null) {
 				ctrlA = viewController.GetChild(viewA);
@@ -49,7 +51,7 @@ namespace Sylevik.Scenes {
 				
 				ctrlA.LoadView(() => {
 					aLoaded = true;
-					if (bLoaded && callback != null) callback();
+					if (bLoaded && waiting && callback != null) callback();
 				});
 			} else {
 				aLoaded = true;
@@ -64,14 +66,13 @@ namespace Sylevik.Scenes {
 				
 				ctrlB.LoadView(() => {
 					bLoaded = true;
-					// This checks bLoaded, which was just set, so the callback may run before A
-					// has finished loading.
-					if (bLoaded && callback != null) callback();
+					if (aLoaded && waiting && callback != null) callback();
 				});
 			} else {
 				bLoaded = true;
 			}
 			
+			waiting = true;
 			if (aLoaded && bLoaded && callback != null) callback();
 		}
 

@@ -50,13 +50,11 @@ namespace Sylevik.Scenes {
 			}
 		}
 		
-		/// <summary>
-		/// Only enabling raises an event; onInputDisable is never invoked here.
-		/// </summary>
 		public virtual void SetInputEnabled(bool enabled) {
 			if (enabled) {
 				onInputEnable.Invoke();
 			} else {
+				onInputDisable.Invoke();
 			}
 		}
 

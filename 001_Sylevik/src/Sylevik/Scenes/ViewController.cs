@@ -329,9 +329,8 @@ namespace Sylevik.Scenes
         {
             for (int i = 0; i < children.Count; i++)
             {
-                // Matches the GameObject name, not viewName. Instances made by ViewProvider are
-                // therefore found by their instantiated object name.
-                if (children[i].name.Equals(name))
+                // Matches viewName, the name a view is shown under and made from by ViewProvider.
+                if (children[i].viewName == name)
                 {
                     return children[i];
                 }

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using Sylevik.Core;
+using Sylevik.Messages;
+using UnityEngine;
+using Xunit;
+using Toggle = Sylevik.Core.Actions.Toggle;
+
+public class MessageTests : GameTest
+{
+	static MessageViewer Viewer(string boardName, List<string> runs)
+	{
+		var go = new GameObject("Viewer");
+		go.SetActive(false);
+		var viewer = go.AddComponent<MessageViewer>();
+		viewer.boardName = boardName;
+		viewer.onStart.AddListener(() => runs.Add("start"));
+		viewer.onFinish.AddListener(() => runs.Add("finish"));
+		return viewer;
+	}
+
+	[Fact]
+	public void PostedMessagesAreShownOneAtATimeInASharedView()
+	{
+		var tips = new GameObject("Tips").AddComponent<MessageBoard>();
+		var news = new GameObject("News").AddComponent<MessageBoard>();
+		var runs = new List<string>();
+		var viewer = Viewer("Tips", runs);
+		viewer.messageDelay = 0.5f;
+		var bubble = Scene.Child(viewer.gameObject, "Bubble").AddComponent<MessageView>();
+		viewer.views = new[] { bubble };
+		var shown = new List<object>();
+		bubble.onShow.AddListener(v => shown.Add(v.message.data));
+		viewer.gameObject.SetActive(true);
+		var trigger = new GameObject("OnTip").AddComponent<MessagePostedTrigger>();
+		trigger.boardName = "Tips";
+		var posted = new List<object>();
+		trigger.onMessagePosted.AddListener(m => posted.Add(m.data));
+
+		tips.Post(new Message("tip", "one"));
+		tips.Post(new Message("tip", "two"));
+		news.Post(new Message("news", "headline"));
+		tips.Post(new Message("tip", "three"));
+		Assert.Equal(new[] { "one", "two", "three" }, posted);
+		Assert.Equal(new[] { "start" }, runs);
+		Assert.Equal(2, tips.messages.Count);
+		StandIn.Run(0.4f);
+		Assert.Empty(shown);
+		StandIn.Run(0.2f);
+		Assert.Equal(new[] { "one" }, shown);
+		StandIn.Run(2f);
+		Assert.Equal(new[] { "one" }, shown);
+
+		for (int i = 0; i < 2; i++)
+		{
+			bubble.Hide();
+			StandIn.Run(0.6f);
+		}
+		Assert.Equal(new[] { "one", "two", "three" }, shown);
+		Assert.Equal(new[] { "start" }, runs);
+		bubble.Hide();
+		Assert.Equal(new[] { "start", "finish" }, runs);
+		Assert.False(viewer.showing);
+		Assert.Single(news.messages);
+	}
+
+	[Fact]
+	public void ResourceMessageLoadsItsPrefabAndEndsWhenItsToggleIsSet()
+	{
+		var prefab = StandIn.CreatePrefab("Tutorial");
+		prefab.AddComponent<Toggle>();
+		StandIn.RegisterResource("Tips/Tutorial", prefab);
+		var board = new GameObject("Tips").AddComponent<MessageBoard>();
+		var runs = new List<string>();
+		var viewer = Viewer("Tips", runs);
+		viewer.viewPrefabs = new MessageView[] { StandIn.CreatePrefab("ResourceView").AddComponent<ResourceMessageView>() };
+		viewer.gameObject.SetActive(true);
+
+		board.Post(new Message("tutorial", "not a resource"));
+		board.Post(new Message("tutorial", new ResourceProxy { path = "Tips/Tutorial" }));
+		StandIn.Frame();
+		Assert.Contains(Lines, l => l.StartsWith("Warning: ResourceProxy for message is null"));
+		StandIn.Frame();
+		var tutorial = GameObject.Find("Tutorial(Clone)");
+		Assert.NotNull(tutorial);
+		Assert.True(viewer.showing);
+		StandIn.Run(1f);
+		Assert.Equal(new[] { "start" }, runs);
+
+		tutorial.GetComponent<Toggle>().SetTrue();
+		Assert.Equal(new[] { "start", "finish" }, runs);
+		Assert.False(viewer.showing);
+	}
+}

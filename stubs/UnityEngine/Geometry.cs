@@ -223,7 +223,7 @@ namespace UnityEngine {
 			return mask;
 		}
 
-		static readonly Dictionary<string, int> layers = new Dictionary<string, int> {
+		internal static readonly Dictionary<string, int> layers = new Dictionary<string, int> {
 			{ "Default", 0 },
 			{ "TransparentFX", 1 },
 			{ "Ignore Raycast", 2 },

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine {
@@ -139,6 +140,11 @@ namespace UnityEngine {
 				}
 			}
 			return null;
+		}
+		/// <summary>Every live object of the type, inactive ones and assets included.</summary>
+		public static Object[] FindObjectsOfTypeAll(Type type) {
+			return Engine.gameObjects.Where(g => !g.destroyed).SelectMany(g => new Object[] { g }.Concat(g.components))
+				.Concat(Engine.scriptableObjects).Where(o => !o.destroyed && type.IsInstanceOfType(o)).ToArray();
 		}
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }

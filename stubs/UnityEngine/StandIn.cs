@@ -107,6 +107,24 @@ namespace UnityEngine {
 
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void SetTouches(params Touch[] touches) { Input.currentTouches = touches; }
+		/// <summary>One finger down at from in the next frame, moved to to over the given frames, lifted in the frame after, then gone.</summary>
+		public static void Swipe(Vector2 from, Vector2 to, int frames = 10, int fingerId = 0) { SwipeStep(from, to, frames, fingerId, 0); }
+		static void SwipeStep(Vector2 from, Vector2 to, int frames, int fingerId, int step) {
+			nextFrameInput.Add(() => {
+				if (step > frames + 1) { Input.currentTouches = new Touch[0]; return; }
+				var touch = new Touch { fingerId = fingerId, position = from, deltaTime = Time.deltaTime, phase = TouchPhase.Began };
+				if (step > frames) { touch.position = to; touch.phase = TouchPhase.Ended; }
+				else if (step > 0) {
+					touch.position = Vector2.Lerp(from, to, (float)step / frames);
+					touch.deltaPosition = touch.position - Vector2.Lerp(from, to, (step - 1f) / frames);
+					touch.phase = TouchPhase.Moved;
+				}
+				Input.currentTouches = new[] { touch };
+				SwipeStep(from, to, frames, fingerId, step + 1);
+			});
+		}
+		/// <summary>Names a layer of the game's layer settings.</summary>
+		public static void DefineLayer(string name, int index) { LayerMask.layers[name] = index; }
 		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 		public static void SetKeyHeld(KeyCode key, bool held) { if (held) Input.held.Add(key.ToString()); else Input.held.Remove(key.ToString()); }
 

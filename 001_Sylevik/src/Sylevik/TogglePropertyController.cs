@@ -43,8 +43,7 @@ namespace Sylevik
 				return;
 			}
 
-			var flagTypes = (int) bindingFlags >> 1;
-			var property = type.GetProperty (propertyString, (BindingFlags)flagTypes);
+			var property = type.GetProperty (propertyString, bindingFlags);
 			// Only a writable property of type bool is set; any other type, or a missing property,
 			// just logs a warning.
 			if (property != null && property.CanWrite)

@@ -259,13 +259,12 @@ namespace Sylevik.UserInput
             {
                 val = value;
 
-                // Looping wraps into 0..1 and counts whole wraps: 1.25 adds 1 to loopCount and
-                // leaves 0.25; -0.25 adds CeilToInt(-0.25) - 1 = -1, then -0.25 % 1 = -0.25 is
-                // shifted to 0.75.
+                // Looping wraps into 0..1 and counts whole wraps: 1.25 and 1 add 1 to loopCount
+                // and leave 0.25 and 0; -0.25 adds FloorToInt(-0.25) = -1, then -0.25 % 1 = -0.25
+                // is shifted to 0.75.
                 if (loop)
                 {
-                    if (val < 0) _loopCount += Mathf.CeilToInt(val) - 1;
-                    if (val > 1) _loopCount += Mathf.FloorToInt(val);
+                    if (val < 0 || val >= 1) _loopCount += Mathf.FloorToInt(val);
 
                     val = val % 1f;
                     if (val < 0) val++;
@@ -490,6 +489,9 @@ namespace Sylevik.UserInput
                 // For a looping slider, aims at whichever of target, target + 1 or target - 1 is
                 // closest, so the move can cross the 1-to-0 seam.
                 if(loop) value = GetShortestPathValue(targetValue);
+                // Without loop or elastic bounds Val stays in 0..1, so a target past a bound
+                // ends at that bound.
+                else if(!elasticBounds) value = Mathf.Clamp01(value);
                 
 				ApproachTarget(value,targetingResponse,0.001f);
 				// ApproachTarget assigns the target exactly once within 0.001, and that ends

@@ -277,6 +277,9 @@ namespace Sylevik.UserInput
 						CleanupTouch (t);
 						return;
 					}
+					// An ignored finger's cached data goes when it ends, so a later touch with
+					// its id starts afresh.
+					CleanupTouch (t);
 				}
 				else {
 					UpdateTouchData (ref d, t);

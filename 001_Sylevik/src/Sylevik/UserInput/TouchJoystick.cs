@@ -34,8 +34,7 @@ namespace Sylevik.UserInput
 
 		protected virtual void Start ()
 		{
-			// NameToLayer gives a layer index, but Raycast reads this value as a bit mask.
-			layerMask = LayerMask.NameToLayer ("GUI");
+			layerMask = 1 << LayerMask.NameToLayer ("GUI");
 
 			if (cam == null){
 				print ("cam == null, setting to main camera");

@@ -50,7 +50,7 @@ public static class Program
 					StandIn.Run(0.5f);
 					break;
 				case "screen": PrintScreen(); break;
-				case "quit": return 0;
+				case "quit": Application.Quit(); return 0;
 				default: Console.WriteLine("Commands: wait S, tap NAME, tapat X Y, drag DX DY, press NAME, key NAME, button NAME, screen, quit"); break;
 			}
 		}

@@ -60,7 +60,7 @@ public class CriterionValue
             maxVal = floatVals[0];
           }
           else{
-            maxVal = floatVals[0]-Mathf.Epsilon;
+            maxVal = MathF.BitDecrement(floatVals[0]);
           }
         }
         else if( val.Contains("greater") || val.Contains(">") || val.Contains("more") ){
@@ -69,7 +69,7 @@ public class CriterionValue
             minVal = floatVals[0];
           }
           else{
-            minVal = floatVals[0]+Mathf.Epsilon;
+            minVal = MathF.BitIncrement(floatVals[0]);
           }
         }
         else{
@@ -155,8 +155,6 @@ public class Criterion
   // and stores them. It also stores the string as the strVal, which is the value that will be 
   // shown in a CriterionEditor.
   public void SetValFromString(string val){
-    val = val.ToLower();
-    
     // replace 'ors' with |
     val = val.Replace(" or " , "|");
     val = val.Replace(" Or " , "|");

@@ -102,7 +102,7 @@ public class DLCManager : MonoBehaviour
 			Debug.Log("Cache metadata missing.  Copying defaults.");
 
 			//File is missing.. Copy the default cache meta up
-			TextAsset asset = (TextAsset)Resources.Load("dlcCacheMeta.json", typeof(TextAsset));
+			TextAsset asset = (TextAsset)Resources.Load("dlcCacheMeta", typeof(TextAsset));
 			if(asset != null)
 			{
 				File.WriteAllText(cacheMetaFile, asset.text);

@@ -49,8 +49,17 @@ public class KnowledgeableScoped : Knowledgeable {
 					if (t == typeof(string)){
 						pi.SetValue(target, fact.strVal, null);
 					}
-					else{
+					else if(t == typeof(int)){
+						pi.SetValue(target, (int)fact.val, null);
+					}
+					else if(t == typeof(bool)){
+						pi.SetValue(target, (fact.val == 1), null);
+					}
+					else if (t == typeof(float)){
 						pi.SetValue(target, fact.val, null);
+					}
+					else{
+						Debug.LogWarning("invalid property for " + fact.key);
 					}
 				}
 			}

@@ -86,7 +86,7 @@ public class ResponseSet
 			        currentFactIndex++;
 			    }
 			    else if (compareVal == 0) {
-			        knowledgeBase.facts[currentFactIndex].SetFact(f.strVal);
+			        knowledgeBase.facts[currentFactIndex].SetFact(f.strVal, f.writeType, true);
 			        currentFactIndex++;
 			        found = true;
 			    }
@@ -125,20 +125,21 @@ public class ResponseSet
 		    f.SetFact(newVal);
 		}
 	
-		int currentFactIndex = 0;
+		int[] factIndices = new int[knowledgeBases.Length];
 		
 		foreach(Fact f in deepFactsToWrite){
-		    foreach(KnowledgeBase k in knowledgeBases){
+		    for(int b = 0; b < knowledgeBases.Length; b++){
+		        KnowledgeBase k = knowledgeBases[b];
 		        bool found = true;
-			    while(found && currentFactIndex < k.FactCount()){
+			    while(found && factIndices[b] < k.FactCount()){
 			   
-		            int compareVal = k.facts[currentFactIndex].key.CompareTo(f.key);
+		            int compareVal = k.facts[factIndices[b]].key.CompareTo(f.key);
 		            if(compareVal < 0) {
-			            currentFactIndex++;
+			            factIndices[b]++;
 			        }
 			        else if (compareVal == 0) {
-			            k.facts[currentFactIndex].SetFact(f.strVal, f.writeType, true);
-			            currentFactIndex++;
+			            k.facts[factIndices[b]].SetFact(f.strVal, f.writeType, true);
+			            factIndices[b]++;
 			            found = true;
 			        }
 			        else {

@@ -33,10 +33,10 @@ public class Rule
 
     public bool ShouldCheck()
     {
-        // True when the cap is zero or negative, or when responseCount has reached
+        // True when the cap is zero or negative, or while responseCount is under
         // maxResponseCount.
         return responseSet.maxResponseCount <= 0 ||
-            (responseSet.maxResponseCount > 0 && responseSet.responseCount >= responseSet.maxResponseCount);
+            (responseSet.maxResponseCount > 0 && responseSet.responseCount < responseSet.maxResponseCount);
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): audio sources and clips, legacy Animation, NavMeshAgent,
-// and the rendering components, which keep their values and draw nothing. Written from the project's
+// and the rendering components (meshes included), which keep their values and draw nothing. Written from the project's
 // calls; not Unity's code.
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public static class AudioListener {
+	public sealed class AudioListener : Behaviour {
 		public static float volume { get; set; } = 1f;
 		public static bool pause { get; set; }
 	}
@@ -212,6 +212,16 @@ namespace UnityEngine {
 		public bool isVisible { get { return _enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
+	/// <summary>A mesh keeps the vertices, uvs and triangles set on it.</summary>
+	public sealed class Mesh : Object {
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public int[] triangles { get; set; } = new int[0];
+		public void RecalculateNormals() { }
+	}
+	public sealed class MeshFilter : Component {
+		public Mesh mesh { get; set; }
+	}
 	public class SkinnedMeshRenderer : Renderer { }
 	public sealed class SpriteRenderer : Renderer {
 		public Sprite sprite { get; set; }

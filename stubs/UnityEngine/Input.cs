@@ -35,7 +35,7 @@ namespace UnityEngine {
 
 		/// <summary>Moves the frame on: what was held becomes the frame before.</summary>
 		internal static void NextFrame() { heldBefore.Clear(); heldBefore.UnionWith(held); }
-		internal static void Clear() { held.Clear(); heldBefore.Clear(); axes.Clear(); currentTouches = new Touch[0]; mousePosition = Vector3.zero; multiTouchEnabled = true; }
+		internal static void Clear() { held.Clear(); heldBefore.Clear(); axes.Clear(); currentTouches = new Touch[0]; mousePosition = Vector3.zero; multiTouchEnabled = true; acceleration = gyro.gravity = new Vector3(0f, -1f, 0f); gyro.userAcceleration = Vector3.zero; }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key.ToString()) && !heldBefore.Contains(key.ToString()); }

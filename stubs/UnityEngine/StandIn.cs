@@ -107,6 +107,10 @@ namespace UnityEngine {
 		}
 
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+		/// <summary>The motion sensors' readings: the accelerometer, and the gyroscope's gravity and user acceleration.</summary>
+		public static void SetMotion(Vector3 acceleration, Vector3 gravity, Vector3 userAcceleration) {
+			Input.acceleration = acceleration; Input.gyro.gravity = gravity; Input.gyro.userAcceleration = userAcceleration;
+		}
 		public static void SetTouches(params Touch[] touches) { Input.currentTouches = touches; }
 		/// <summary>One finger down at from in the next frame, moved to to over the given frames, lifted in the frame after, then gone.</summary>
 		public static void Swipe(Vector2 from, Vector2 to, int frames = 10, int fingerId = 0) { SwipeStep(from, to, frames, fingerId, 0); }

@@ -19,13 +19,21 @@ namespace Sylevik.Core.Extensions
 
 		/// <summary>
 		/// A new list holding a copy of each element, so the copies can change without touching the originals.
+		/// Listeners are not copied: each copy keeps the delegates a new element starts with.
 		/// </summary>
-		public static List<T> DeepClone<T>(this List<T> list) where T : class
+		public static List<T> DeepClone<T>(this List<T> list) where T : class, new()
 		{
-			var clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+			var fields = typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			var copies = new List<T>(list.Count);
 			foreach (T item in list)
-				copies.Add(item == null ? null : (T)clone.Invoke(item, null));
+			{
+				if (item == null) { copies.Add(null); continue; }
+				var copy = new T();
+				foreach (var field in fields)
+					if (!typeof(System.Delegate).IsAssignableFrom(field.FieldType))
+						field.SetValue(copy, field.GetValue(item));
+				copies.Add(copy);
+			}
 			return copies;
 		}
 	}

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static class GameScene
+public static partial class GameScene
 {
 	public static readonly string[] characters = { "Red", "Blue", "Green" };
 
@@ -63,8 +63,11 @@ public static class GameScene
 		var lumpies = Child(root, "Lumpies");
 		var resetter = lumpies.AddComponent<LumpyAnimatorResetter>();
 		var lumpyController = LumpyController();
+		var overrides = Overrides(lumpyController);
+		var voices = Voices();
+		var ringMaterials = new[] { Material("SearchRing", new Color(1f, 0.9f, 0.3f)), Material("SearchRingWinter", new Color(0.5f, 0.8f, 1f)) };
 		for (int i = 0; i < characters.Length; i++)
-			NewLumpy(lumpies, characters[i], new Vector3((i - 1) * 4f, 0f, 0f), lumpyController);
+			Appearance(NewLumpy(lumpies, characters[i], new Vector3((i - 1) * 4f, 0f, 0f), lumpyController, ringMaterials), overrides, voices);
 		var midPoint = Child(lumpies, "MidPoint");
 		midPoint.AddComponent<LumpyMidPoint>();
 
@@ -92,7 +95,9 @@ public static class GameScene
 
 		var eventSystem = Child(root, "EventSystem");
 		eventSystem.AddComponent<EventSystem>();
-		eventSystem.AddComponent<StandaloneInputModule>();
+		// The Apple TV build points with the remote's cursor instead of the mouse or touch.
+		if (tvOS) eventSystem.AddComponent<CursorStandaloneInputModule>();
+		else eventSystem.AddComponent<StandaloneInputModule>();
 
 		// The drag target: a full-screen graphic behind the world, which also takes taps on the ground.
 		var worldCanvas = Child(root, "DragCanvas", typeof(RectTransform));
@@ -154,6 +159,7 @@ public static class GameScene
 		StatePanel(ui, "CharacterSelectPanel", "Tap a Lumpy to be the seeker", GameUIElement.State.CharacterSelect);
 		var countdownCaption = StatePanel(ui, "CountdownPanel", "The seeker is counting...", GameUIElement.State.Countdown).GetComponentInChildren<Text>(true);
 		countdownController.onCountBegin.AddPersistentListener(countdownCaption, "set_text", "3... 2... 1...");
+		var introPanel = StatePanel(ui, "IntroPanel", "Get ready", GameUIElement.State.Intro);
 		StatePanel(ui, "MainGamePanel", "Find the others! Tap the ground to walk", GameUIElement.State.MainGame);
 		var endPanel = StatePanel(ui, "EndGamePanel", "Everyone was found!", GameUIElement.State.EndGame);
 		string[] themeNames = { "summer", "winter" };
@@ -178,6 +184,10 @@ public static class GameScene
 		endTrigger.onGameDidEnd.AddPersistentListener(results.GetComponent<HideSeekResults>(), "UpdateLastSearchTime");
 		var replay = ButtonUI(endPanel, "ReplayButton", "Replay", new Vector2(0f, -160f));
 		replay.onClick.AddPersistentListener(resetActions, "ResetGame");
+		// The back button replays too; the Replay button takes that back entry off the stack.
+		var endBack = endPanel.AddComponent<AndroidBackTrigger>();
+		endBack.backActions.AddPersistentListener(resetActions, "ResetGame");
+		replay.onClick.AddPersistentListener(endBack, "RemoveFromStack");
 
 		var themeTrigger = themes.AddComponent<ThemeTrigger>();
 		themeTrigger.changeOnEnable = true;
@@ -185,13 +195,20 @@ public static class GameScene
 		themeTrigger.onThemeChanged.AddPersistentListener(lightSwitch, "SetColor");
 		themeTrigger.onThemeChanged.AddPersistentListener(titleColor, "SetColor");
 		themeTrigger.onThemeChanged.AddPersistentListener(propSwitch, "SetGroupActive");
+		// Back at theme select, the sky takes the theme's colour again after the end's party colours.
+		var themeSelectSky = themePanel.AddComponent<ThemeTrigger>();
+		themeSelectSky.changeOnEnable = true;
+		themeSelectSky.onThemeChanged.AddPersistentListener(ambient, "SetColor");
+
+		Extras(root, level, ui, introPanel, endPanel, cameraObject, worldCanvas.GetComponent<GraphicRaycaster>(), resetActions, themePanel);
 
 		root.SetActive(true);
 	}
 
-	static Lumpy NewLumpy(GameObject parent, string characterName, Vector3 position, RuntimeAnimatorController controller)
+	static Lumpy NewLumpy(GameObject parent, string characterName, Vector3 position, RuntimeAnimatorController controller, Material[] ringMaterials)
 	{
 		var go = Child(parent, "Lumpy" + characterName);
+		go.layer = LumpyLayer;
 		go.transform.position = position;
 		var agent = go.AddComponent<NavMeshAgent>();
 		agent.stoppingDistance = 0.5f;
@@ -206,6 +223,7 @@ public static class GameScene
 		lumpy.followTransform = Child(go, "Follow").transform;
 		lumpy.searchRing = Child(go, "SearchRing");
 		lumpy.searchRing.SetActive(false);
+		SearchRing(lumpy, ringMaterials);
 		go.AddComponent<LumpyAnimatorController>();
 		go.AddComponent<LumpyNavToRandomPoint>().playOnStart = false;
 		return lumpy;
@@ -231,6 +249,12 @@ public static class GameScene
 		var follow = State(layer, "Follow", 1f, true, true, false);
 		var dance = State(layer, "Dance", 1f, true, false, false);
 		layer.defaultState = idle;
+		Voice(select, "Hello");
+		Voice(run, "Giggle");
+		Voice(found, "Found");
+		Voice(dance, "Cheer");
+		foreach (var quiet in new[] { idle, search, follow })
+			Voice(quiet, "Quiet");
 		idle.AddTransition(select).AddCondition(AnimatorConditionMode.If, 0f, "ChoiceStart");
 		select.AddTransition(eyesClosed).AddCondition(AnimatorConditionMode.If, 0f, "ChosenOne");
 		var hide = select.AddTransition(run);
@@ -246,6 +270,7 @@ public static class GameScene
 		var reset = layer.AddAnyStateTransition(idle);
 		reset.AddCondition(AnimatorConditionMode.If, 0f, "Reset");
 		reset.canTransitionToSelf = false;
+		FeetLayer(c);
 		return c;
 	}
 

@@ -14,8 +14,10 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string data = args.Length > 1 && args[0] == "--data" ? args[1]
-			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "sylevik-example");
+		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "sylevik-example");
+		for (int i = 0; i + 1 < args.Length; i += 2)
+			if (args[i] == "--data") data = args[i + 1];
+			else if (args[i] == "--platform") StandIn.SetPlatform((RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1], true));
 		StandIn.PersistentDataPath = data;
 		StandIn.SetScreenSize(1024, 768);
 		Console.WriteLine("Save data in " + data);
@@ -49,9 +51,15 @@ public static class Program
 					StandIn.Drag(middle - half, middle + half);
 					StandIn.Run(0.5f);
 					break;
+				case "swipe":
+					var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+					var span = new Vector2(Number(words, 1, 0f), Number(words, 2, 0f)) / 2f;
+					StandIn.Swipe(centre - span, centre + span);
+					StandIn.Run(0.5f);
+					break;
 				case "screen": PrintScreen(); break;
 				case "quit": return 0;
-				default: Console.WriteLine("Commands: wait S, tap NAME, tapat X Y, drag DX DY, press NAME, key NAME, button NAME, screen, quit"); break;
+				default: Console.WriteLine("Commands: wait S, tap NAME, tapat X Y, drag DX DY, swipe DX DY, press NAME, key NAME, button NAME, screen, quit"); break;
 			}
 		}
 		if (StandIn.QuitRequested) Console.WriteLine("The game has quit.");
@@ -61,6 +69,17 @@ public static class Program
 	static string Flat(Vector3 v)
 	{
 		return "(" + v.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + v.z.ToString("0.0", CultureInfo.InvariantCulture) + ")";
+	}
+
+	static string Flat2(Vector2 v)
+	{
+		return v.x.ToString("0.00", CultureInfo.InvariantCulture) + ", " + v.y.ToString("0.00", CultureInfo.InvariantCulture);
+	}
+
+	static string Voice(Lumpy lumpy)
+	{
+		var voice = lumpy.GetComponent<LumpyAudioStatePlayer>();
+		return voice != null && voice.audioSource.isPlaying ? ", voice " + voice.state : "";
 	}
 
 	static float Number(string[] words, int index, float fallback)
@@ -76,16 +95,37 @@ public static class Program
 		if (stats != null)
 			Console.WriteLine("stats: games " + stats.totalGamesCompleted + ", search time " + stats.totalSearchTime.ToString("0.0", CultureInfo.InvariantCulture)
 				+ "s, fastest " + stats.fastestSearchTime.ToString("0.0", CultureInfo.InvariantCulture) + "s, chosen "
-				+ string.Join(", ", stats.chosenOneCounts.Select(p => p.Key + " x" + p.Value)));
+				+ string.Join(", ", stats.chosenOneCounts.Select(p => p.Key + " x" + p.Value)) + "; collected " + stats.collectibleCounts.Count(p => p.Value > 0) + "/26");
 		var theme = Locator.Get<ThemeController>();
 		Console.WriteLine("state: " + GameUIElement.currentState + ", theme: " + (theme != null ? theme.theme : "none")
 			+ ", seeker: " + (Lumpy.theChosenOne != null ? Lumpy.theChosenOne.characterName : "none"));
 		foreach (var lumpy in Lumpy.all)
 			Console.WriteLine(lumpy.name + " at " + Flat(lumpy.transform.position) + (lumpy.isTheChosenOne ? (lumpy.searching ? " searching" : " counting") : "")
-				+ (lumpy.hiding ? " hiding" + (lumpy.hidingSpot != null ? " at " + lumpy.hidingSpot.name : "") : "") + (lumpy.following ? " following" : ""));
+				+ (lumpy.hiding ? " hiding" + (lumpy.hidingSpot != null ? " at " + lumpy.hidingSpot.name : "") : "") + (lumpy.following ? " following" : "")
+				+ Voice(lumpy) + (lumpy.GetComponentInChildren<Hat>().GetComponent<Renderer>().enabled ? ", wearing a hat" : "")
+				+ (lumpy.searchRing.activeSelf ? ", search ring shown" : ""));
 		var rig = Locator.Get<HideAndSeekCamera>();
 		if (rig != null)
 			Console.WriteLine("camera at " + Flat(rig.transform.position) + ", turned " + rig.rotator.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture) + " degrees");
+		var hints = UnityEngine.Object.FindObjectOfType<HideSeekHints>();
+		if (hints != null && hints.GetComponent<CanvasGroup>().alpha > 0f)
+		{
+			var arrow = (RectTransform)hints.transform;
+			Console.WriteLine("hint arrow at (" + Flat2(arrow.anchorMin) + ") of the screen" + (hints.currentLumpy != null ? ", pointing at " + hints.currentLumpy.name : "")
+				+ ", alpha " + hints.GetComponent<CanvasGroup>().alpha.ToString("0.00", CultureInfo.InvariantCulture));
+		}
+		var popup = UnityEngine.Object.FindObjectOfType<HideSeekCollectiblePopup>();
+		if (popup != null && popup.transform.childCount > 0)
+			Console.WriteLine("popup: " + popup.transform.GetChild(0).name);
+		var menu = UnityEngine.Object.FindObjectOfType<HideSeekCollectibleManager>();
+		if (menu != null)
+		{
+			var icons = UnityEngine.Object.FindObjectsOfType<HideSeekCollectibleIcon>();
+			Console.WriteLine("collectibles button " + (menu.toggleButton.gameObject.activeSelf ? "shown" : "hidden") + ", panel "
+				+ (menu.toggleButton.rect.gameObject.activeSelf ? "open " + menu.toggleButton.rect.onScreen.ToString("0.00", CultureInfo.InvariantCulture) + " (" + icons.Count(i => i.GetComponent<Image>().material == null) + " icons in colour)" : "closed"));
+		}
+		if (Application.platform == RuntimePlatform.tvOS)
+			Console.WriteLine("cursor at (" + Flat2(CursorStandaloneInputModule.cursorPosition) + ")");
 		var music = UnityEngine.Object.FindObjectOfType<LumpyMusicController>();
 		if (music != null && music.GetComponent<AudioSource>().isPlaying)
 			Console.WriteLine("music: " + music.GetComponent<AudioSource>().clip.name);

@@ -166,6 +166,9 @@ namespace UnityEngine {
 
 		public float speed { get; set; } = 1f;
 
+		/// <summary>Starts over with the same controller; Unity does this too when the animator's object is deactivated.</summary>
+		internal void Rebind() { values.Clear(); instances.Clear(); current = null; generation++; }
+
 		/// <summary>Assigning a controller starts over: parameters back to their defaults, each layer back to its default state.</summary>
 		public RuntimeAnimatorController runtimeAnimatorController {
 			get { return controller; }
@@ -260,7 +263,7 @@ namespace UnityEngine {
 					if (current[i] != null && !Notify(i, current[i], (b, info) => b.OnStateEnter(this, info, i))) return;
 				}
 			}
-			for (int i = 0; i < current.Length && gen == generation && !destroyed; i++) UpdateLayer(i);
+			for (int i = 0; gen == generation && !destroyed && i < current.Length; i++) UpdateLayer(i);
 		}
 
 		void UpdateLayer(int i) {

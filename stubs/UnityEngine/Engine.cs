@@ -143,8 +143,10 @@ namespace UnityEngine {
 			}
 			else {
 				foreach (var g in affected) {
-					foreach (var c in g.components.ToArray())
+					foreach (var c in g.components.ToArray()) {
 						if (c is MonoBehaviour mb && mb.enabled && awoken.Contains(c)) Call(mb, "OnDisable", null, false);
+						else if (c is Animator animator) animator.Rebind();
+					}
 					coroutines.RemoveAll(co => co.owner.go == g);
 				}
 			}

@@ -131,12 +131,15 @@ namespace UnityEngine.EventSystems {
 			return results.OrderBy(h => h.module is UI.GraphicRaycaster g && g.overlay ? 0 : 1).ThenBy(h => h.distance).FirstOrDefault();
 		}
 
+		/// <summary>Where the pointer is: the mouse here (Unity's module reads it in GetMousePointerEventData, which subclasses override).</summary>
+		protected virtual Vector2 GetPointerPosition() { return Input.mousePosition; }
+
 		public override void Process() {
 			var system = eventSystem;
 			if (Input.GetButtonDown(submitButton) && system.currentSelectedGameObject != null)
 				Execute<ISubmitHandler>(system.currentSelectedGameObject, h => h.OnSubmit(new BaseEventData(system)));
 
-			Vector2 position = Input.mousePosition;
+			Vector2 position = GetPointerPosition();
 			if (Input.GetMouseButtonDown(0)) {
 				pointer = new PointerEventData(system) { position = position, pressPosition = position, delta = Vector2.zero };
 				var hit = RaycastAll(pointer);

@@ -60,6 +60,7 @@ namespace UnityEngine {
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			SetScreenSize(1024, 768);
+			SetPlatform(RuntimePlatform.LinuxPlayer);
 			PlayerPrefs.Forget();
 		}
 

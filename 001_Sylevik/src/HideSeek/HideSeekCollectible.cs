@@ -66,6 +66,8 @@ public class HideSeekCollectible : MonoBehaviour, IPointerClickHandler {
 			// The event fires only on the first collection of a type, but the count still goes up
 			// and is saved on each click.
 			if (stats.GetCollectibleCount (collectibleType.ToString()) == 1) {
+				// Raised before the collider is disabled, as listeners read its bounds.
+				onItemCollectedPosition.Invoke(transform);
 				onItemCollected.Invoke(collectibleType);
 			}
 			

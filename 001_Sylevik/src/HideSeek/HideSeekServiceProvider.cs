@@ -55,6 +55,8 @@ namespace HideSeek {
             // The stats file must be provided before ProvideStats and before anything reads
             // HideSeekStats through the Locator.
             Locator.Provide( statsFile );
+            // Loaded here so that what reads the stats on enable (hats, rewards) sees the saved counts.
+            statsFile.Load();
             statsFile.ProvideStats();
 
             Locator.Provide( playerSaveData );

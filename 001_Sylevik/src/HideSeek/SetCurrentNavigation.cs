@@ -10,6 +10,14 @@ namespace HideSeek
 
         public ThemeButtonAnimator buttonAnimator;
 
+        void OnEnable()
+        {
+            if (setOnEnable)
+            {
+                SetAsSelected();
+            }
+        }
+
         public void SetAsSelected()
         {
             EventSystem.current.SetSelectedGameObject(gameObject);

@@ -66,6 +66,7 @@ namespace HideSeek
                 rect.SlideOut(duration);
 
                 StartCoroutine(DisableRect(duration));
+                OnCloseMenu.Invoke();
             }
             else
             {
@@ -78,6 +79,7 @@ namespace HideSeek
                 }
 
                 rect.SlideIn(duration);
+                OnOpenMenu.Invoke();
             }
 
             active = !active;

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 namespace HideSeek
 {
 	/// <summary>
-	/// Holds the menu button name and the event for it.
+	/// Raises menuPressed when the remote's menu button is pressed.
 	/// </summary>
 	public class tvOSMenuButton : MonoBehaviour
 	{
@@ -13,5 +13,13 @@ namespace HideSeek
 		public bool allowExitToHome;
 		
 		public UnityEvent menuPressed;
+
+		void Update()
+		{
+			if (Input.GetButtonDown(menuButton))
+			{
+				menuPressed.Invoke();
+			}
+		}
 	}
 }

@@ -11,5 +11,13 @@ namespace Sylevik.Core.Extensions
 		{
 			return new Vector2(Mathf.Clamp(v.x, min.x, max.x), Mathf.Clamp(v.y, min.y, max.y));
 		}
+
+		/// <summary>
+		/// The direction's angle in degrees, counterclockwise from the x axis.
+		/// </summary>
+		public static float Angle(this Vector2 v)
+		{
+			return Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
+		}
 	}
 }

@@ -81,7 +81,10 @@ public static partial class GameScene
 		var tutorials = tutorial.AddComponent<TutorialController>();
 		tutorials.swipeTutorial = Tutorial(tutorial, "SwipeTutorial", "Swipe to look around", "AppleTVSwipeTutorial", "AppleTVTutorialFadeOut");
 		tutorials.tapTutorial = Tutorial(tutorial, "TapTutorial", "Tap a Lumpy when you see it", "AppleTVTapTutorial", "AppleTVTapTutorialFadeOut");
+		// It looks for the seeker's neighbours only during the search.
 		var tutorialTrigger = StateTrigger(ui, "TutorialTrigger", GameUIElement.State.MainGame);
+		tutorialTrigger.OnMatch.AddPersistentListener(tutorials, "set_enabled", true);
+		tutorialTrigger.OnNotMatch.AddPersistentListener(tutorials, "set_enabled", false);
 		tutorialTrigger.OnMatch.AddPersistentListener(tutorials, "PlaySwipeTutorial");
 		tutorialTrigger.OnMatch.AddPersistentListener(tutorials, "StartLumpySearch");
 

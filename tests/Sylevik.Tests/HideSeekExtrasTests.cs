@@ -208,6 +208,8 @@ public class HideSeekExtrasTests : GameTest
 		StandIn.Run(1f);
 		Assert.False(arrow.showing);
 		Assert.Equal(0f, arrow.GetComponent<CanvasGroup>().alpha);
+		// The tap tutorial, never shown, stops looking for the seeker's neighbours once there is no seeker.
+		Assert.DoesNotContain(Lines, l => l.StartsWith("Exception"));
 	}
 
 	[Fact]

@@ -46,15 +46,11 @@ public static class Program
 					break;
 				case "tapat": StandIn.Tap(new Vector2(Number(words, 1, 0f), Number(words, 2, 0f))); StandIn.Run(0.1f); break;
 				case "drag":
+				case "swipe":
 					var middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
 					var half = new Vector2(Number(words, 1, 0f), Number(words, 2, 0f)) / 2f;
-					StandIn.Drag(middle - half, middle + half);
-					StandIn.Run(0.5f);
-					break;
-				case "swipe":
-					var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
-					var span = new Vector2(Number(words, 1, 0f), Number(words, 2, 0f)) / 2f;
-					StandIn.Swipe(centre - span, centre + span);
+					if (words[0] == "drag") StandIn.Drag(middle - half, middle + half);
+					else StandIn.Swipe(middle - half, middle + half);
 					StandIn.Run(0.5f);
 					break;
 				case "screen": PrintScreen(); break;

@@ -13,46 +13,16 @@ using Xunit;
 /// The rest of the game in the example's scene: collectibles, hints, tutorials, voices, looks, and the
 /// Apple TV and Android parts.
 /// </summary>
-public class HideSeekExtrasTests : GameTest
+public class HideSeekExtrasTests : HideSeekTest
 {
 	public HideSeekExtrasTests()
 	{
 		Launch();
 	}
 
-	/// <summary>A launch of the game: its static flags start as a new process has them, then the scene loads.</summary>
-	void Launch(RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
-	{
-		Restart();
-		StandIn.SetPlatform(platform);
-		typeof(HideSeekCollectible).GetField("statsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		HideSeekCollectible.isCollectible = false;
-		typeof(Hat).GetField("_hatsEnabled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-		CursorStandaloneInputModule.cursorPosition = Vector2.zero;
-		Scene.Build();
-		GameScene.Build();
-		StandIn.Frame();
-	}
-
-	static void Tap(string name)
-	{
-		StandIn.Tap(StandIn.ScreenPointOf(GameObject.Find(name)));
-		StandIn.Run(0.1f);
-	}
-
-	static Lumpy Character(string name) { return Lumpy.all.First(l => l.characterName == name); }
 	static GameObject Find(string name) { return GameObject.Find(name); }
-	static string Text(string name) { return Find(name).GetComponent<Text>().text; }
 	static HideSeekStats Stats { get { return Locator.Get<HideSeekStats>(); } }
 	static SlideRectTransform Panel { get { return Object.FindObjectOfType<HideSeekCollectibleManager>().toggleButton.rect; } }
-
-	static void PlayToSearch(string seeker)
-	{
-		Tap("PlayButton");
-		StandIn.Run(4.5f);
-		Tap("lumpy_" + seeker);
-		StandIn.Run(11f);
-	}
 
 	/// <summary>Saves the stats file with the given collectibles found, as an earlier launch would have.</summary>
 	void SaveCollected(int count)

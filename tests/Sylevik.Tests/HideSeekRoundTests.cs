@@ -6,40 +6,17 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// A round of hide and seek in the example's scene, played through taps, drags and presses.
+/// A round of hide and seek in the example's scene.
 /// </summary>
-public class HideSeekRoundTests : GameTest
+public class HideSeekRoundTests : HideSeekTest
 {
 	public HideSeekRoundTests()
 	{
-		Scene.Build();
-		GameScene.Build();
-		StandIn.Frame();
+		Launch();
 	}
 
-	static void Tap(string name)
-	{
-		StandIn.Tap(StandIn.ScreenPointOf(GameObject.Find(name)));
-		StandIn.Run(0.1f);
-	}
-
-	static Lumpy Character(string name) { return Lumpy.all.First(l => l.characterName == name); }
 	static bool Active(string name) { return GameObject.Find(name) != null; }
-	static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 	static Animator CameraAnimator { get { return Locator.Get<HideAndSeekCamera>().animator; } }
-
-	static void PlayToCharacterSelect()
-	{
-		Tap("PlayButton");
-		StandIn.Run(4.5f);
-	}
-
-	static void PlayToSearch(string seeker)
-	{
-		PlayToCharacterSelect();
-		Tap("lumpy_" + seeker);
-		StandIn.Run(11f);
-	}
 
 	static void FindAll()
 	{

@@ -7,28 +7,21 @@ public class ScreenAndAnimationTests : LooseComponentTest
 	[Fact]
 	public void AspectComponentsAdaptScaleAndFieldOfView()
 	{
-		try
-		{
-			StandIn.SetScreenSize(1600, 900);
-			Build<Camera>("GameCamera");
-			var scaler = Build<AspectScaler>("Scaler", a => { a.findCamera = "GameCamera"; a.affectY = false; a.continuousUpdate = true; });
-			var fov = Build<AspectSpecificFOV>("Fov", a => { a.gameObject.AddComponent<Camera>(); a.aspectRatios = new[] { 1.333f, 1.777f }; a.fovs = new[] { 60f, 50f }; });
-			var scale = Build<AspectSpecificScale>("Scale", a => { a.aspectRatios = new[] { 1.333f, 1.777f }; a.scales = new[] { 1f, 2f }; });
-			StandIn.Frame();
+		StandIn.SetScreenSize(1600, 900);
+		Build<Camera>("GameCamera");
+		var scaler = Build<AspectScaler>("Scaler", a => { a.findCamera = "GameCamera"; a.affectY = false; a.continuousUpdate = true; });
+		var fov = Build<AspectSpecificFOV>("Fov", a => { a.gameObject.AddComponent<Camera>(); a.aspectRatios = new[] { 1.333f, 1.777f }; a.fovs = new[] { 60f, 50f }; });
+		var scale = Build<AspectSpecificScale>("Scale", a => { a.aspectRatios = new[] { 1.333f, 1.777f }; a.scales = new[] { 1f, 2f }; });
+		StandIn.Frame();
 
-			Near(new Vector3(1.3333f, 1, 1.3333f), scaler.transform.localScale);
-			Assert.Equal(50, fov.GetComponent<Camera>().fieldOfView);
-			Assert.Equal(Vector3.one * 2, scale.transform.localScale);
-			Assert.Contains(Lines, l => l.Contains("Aspect = 1.777"));
+		Near(new Vector3(1.3333f, 1, 1.3333f), scaler.transform.localScale);
+		Assert.Equal(50, fov.GetComponent<Camera>().fieldOfView);
+		Assert.Equal(Vector3.one * 2, scale.transform.localScale);
+		Assert.Contains(Lines, l => l.Contains("Aspect = 1.777"));
 
-			StandIn.SetScreenSize(1024, 768);
-			StandIn.Frame();
-			Near(Vector3.one, scaler.transform.localScale);
-		}
-		finally
-		{
-			StandIn.SetScreenSize(1024, 768);
-		}
+		StandIn.SetScreenSize(1024, 768);
+		StandIn.Frame();
+		Near(Vector3.one, scaler.transform.localScale);
 	}
 
 	[Fact]

@@ -16,7 +16,6 @@ public class TouchInputTests : GameTest
 		((IDictionary)typeof(TouchHandler).GetField("_handlers", statics).GetValue(null)).Clear();
 		((IList)typeof(TouchHandler).GetField("sortedPriorities", statics).GetValue(null)).Clear();
 		TouchHandler.touches.Clear();
-		StandIn.SetScreenSize(1024, 768);
 		var cam = new GameObject("Main Camera");
 		cam.SetActive(false);
 		cam.tag = "MainCamera";

@@ -137,8 +137,31 @@ public class ViewTests : GameTest
 		Assert.True(helpCtrl.view.gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void ToggleViewsFlipsBetweenItsTwoViews()
+	[Theory]
+	[InlineData(ViewController.UnloadAction.Destroy)]
+	[InlineData(ViewController.UnloadAction.Deactivate)]
+	public void ShowingTheViewOnTopAgainLeavesItShown(ViewController.UnloadAction unload)
+	{
+		Scene.Build();
+		Template("Menu", ViewPrefab("Menu"), unload);
+		var actions = new GameObject("Buttons").AddComponent<NavigationActions>();
+		var root = (NavigationController)Locator.Get<ViewController>();
+		StandIn.Frame();
+
+		actions.ShowView("Menu");
+		StandIn.Frame();
+		actions.ShowView("Menu");
+		StandIn.Frame();
+		Assert.Single(root.children);
+		Assert.True(root.visibleViewController.isShowing);
+		Assert.True(root.visibleViewController.view.gameObject.activeInHierarchy);
+	}
+
+	[Theory]
+	[InlineData(ViewController.UnloadAction.None)]
+	[InlineData(ViewController.UnloadAction.Destroy)]
+	[InlineData(ViewController.UnloadAction.Deactivate)]
+	public void ToggleViewsFlipsBetweenItsTwoViews(ViewController.UnloadAction unload)
 	{
 		Scene.Build();
 		var tabsPrefab = ViewPrefab("Tabs");
@@ -147,8 +170,8 @@ public class ViewTests : GameTest
 		toggle.viewB = "B";
 		toggle.animated = false;
 		Template("Tabs", tabsPrefab);
-		Template("A", ViewPrefab("A"), ViewController.UnloadAction.None);
-		Template("B", ViewPrefab("B"), ViewController.UnloadAction.None);
+		Template("A", ViewPrefab("A"), unload);
+		Template("B", ViewPrefab("B"), unload);
 		new GameObject("Buttons").AddComponent<ViewActions>().ShowView("Tabs");
 		StandIn.Frame();
 		toggle = Locator.Get<ViewController>().GetChild("Tabs").view.GetComponentInChildren<ToggleViews>();
@@ -165,6 +188,9 @@ public class ViewTests : GameTest
 		Assert.Equal(new[] { "A", "B", "A", "B" }, shown);
 		var didShow = ViewEventLog.lines.Where(l => l.EndsWith("didShow") || l.EndsWith("didHide"));
 		Assert.Equal(new[] { "B didHide", "A didShow", "A didHide", "B didShow", "B didHide", "A didShow", "A didHide", "B didShow" }, didShow);
+		var b = Locator.Get<ViewController>().GetChild("Tabs").GetChild("B");
+		Assert.True(b.isShowing);
+		Assert.True(b.view.gameObject.activeInHierarchy);
 	}
 
 	[Fact]

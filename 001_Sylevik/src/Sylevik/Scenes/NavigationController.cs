@@ -19,7 +19,8 @@ namespace Sylevik.Scenes {
 			var previous = visibleViewController;
 			AddChild(b);
 			b.LoadView(() => {
-				TransitionViewController(previous, b, animated);
+				// The view already on top is shown again, not hidden into itself.
+				TransitionViewController(previous == b ? null : previous, b, animated);
 			});
 		}
 		

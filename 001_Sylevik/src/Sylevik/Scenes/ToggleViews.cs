@@ -4,8 +4,8 @@ using UnityEngine.Events;
 
 namespace Sylevik.Scenes {
 	/// <summary>
-	/// Flips between two child views of the enclosing view's controller, creating and loading each
-	/// on first use.
+	/// Flips between two child views of the enclosing view's controller, creating each on first use
+	/// and loading both again before each flip, since a hidden view may have been unloaded.
 	/// </summary>
 	public class ToggleViews : MonoBehaviour {
 		public string viewA;
@@ -48,14 +48,12 @@ namespace Sylevik.Scenes {
 					ctrlA = viewProvider.InstantiateViewController(viewA);
 					viewController.AddChild(ctrlA);
 				}
-				
-				ctrlA.LoadView(() => {
-					aLoaded = true;
-					if (bLoaded && waiting && callback != null) callback();
-				});
-			} else {
-				aLoaded = true;
 			}
+			
+			ctrlA.LoadView(() => {
+				aLoaded = true;
+				if (bLoaded && waiting && callback != null) callback();
+			});
 
 			if (ctrlB == null) {
 				ctrlB = viewController.GetChild(viewB);
@@ -63,14 +61,12 @@ namespace Sylevik.Scenes {
 					ctrlB = viewProvider.InstantiateViewController(viewB);
 					viewController.AddChild(ctrlB);
 				}
-				
-				ctrlB.LoadView(() => {
-					bLoaded = true;
-					if (aLoaded && waiting && callback != null) callback();
-				});
-			} else {
-				bLoaded = true;
 			}
+			
+			ctrlB.LoadView(() => {
+				bLoaded = true;
+				if (aLoaded && waiting && callback != null) callback();
+			});
 			
 			waiting = true;
 			if (aLoaded && bLoaded && callback != null) callback();

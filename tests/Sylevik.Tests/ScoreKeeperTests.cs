@@ -69,14 +69,14 @@ public class ScoreKeeperTests : GameTest
 		var keeper = new Keeper();
 		var changes = new List<string>();
 		keeper.Coins.onWillChange += (o, n) => changes.Add("coins " + o + ">" + n);
-		keeper.Player.onWillChange += (o, n) => changes.Add("player " + (o ?? "null") + ">" + n);
+		keeper.Player.onWillChange += (o, n) => changes.Add("player " + o + ">" + n);
 		keeper.Player.onChange += n => changes.Add("player now " + keeper.Player.Value);
 
 		keeper.Coins.Value = 5000000000L;
 		keeper.Player.Value = "Red";
 		keeper.Player.Value = "Red";
 		keeper.Speed.Value = 1.5f;
-		Assert.Equal(new[] { "coins 0>5000000000", "player null>Red", "player now Red" }, changes);
+		Assert.Equal(new[] { "coins 0>5000000000", "player >Red", "player now Red" }, changes);
 		Assert.Equal(5000000000L, keeper.Data.Get(new Identifier<long>("coins")));
 		Assert.Equal(1.5f, keeper.GetProperty<float>("speed").Value);
 
@@ -212,6 +212,25 @@ public class ScoreKeeperTests : GameTest
 		keeper.Score.Value = 30;
 		Assert.Equal(1, reports);
 		Assert.Equal(1f, achievement.GetPercentComplete());
+	}
+
+	[Fact]
+	public void ObjectivesOnAStringNotYetWrittenAreNotMet()
+	{
+		var keeper = new Keeper();
+		var isAria = Def(ValueType.String, "player", "Equal", "Aria").Build();
+		var notAria = Def(ValueType.String, "player", "NotEqual", "Aria").Build();
+		var achievement = ScriptableObject.CreateInstance<Achievement>();
+		achievement.objectives = new List<ObjectiveDefinition> { Def(ValueType.Int, "score", "GreaterThanOrEqual", "5"), Def(ValueType.String, "player", "Equal", "Aria") };
+		achievement.Setup(keeper, true);
+		Assert.Equal(0f, isAria.GetPercentComplete(keeper.Data));
+		Assert.True(notAria.Check(keeper.Data));
+
+		keeper.Score.Value = 7;
+		Assert.False(achievement.Achieved);
+		keeper.Player.Value = "Aria";
+		Assert.True(isAria.Check(keeper.Data));
+		Assert.True(achievement.Achieved);
 	}
 
 	[Fact]

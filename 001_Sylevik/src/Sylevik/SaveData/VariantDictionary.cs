@@ -17,13 +17,14 @@ namespace Sylevik.SaveData
 
 		/// <summary>
 		/// The value kept under id, converted to T when it was stored as another type (e.g. an int
-		/// read as a float), or the default of T when there is none.
+		/// read as a float), or the default of T when there is none; a string not held is empty, so
+		/// conditions on it compare instead of failing on null.
 		/// </summary>
 		public T Get<T>(Identifier<T> id)
 		{
 			object value;
 			if (!values.TryGetValue(id.id, out value) || value == null)
-				return default(T);
+				return typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
 			if (value is T)
 				return (T)value;
 			return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Object, GameObject, Component, Behaviour, MonoBehaviour,
-// ScriptableObject and the script attributes. Written from the project's calls; not Unity's code.
+// ScriptableObject, the script attributes and the Scene an object belongs to. Written from the
+// project's calls; not Unity's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -89,6 +90,7 @@ namespace UnityEngine {
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
+		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(!transform.root.gameObject.isAsset); } }
 		public int layer { get; set; }
 		public string tag { get { return _tag; } set { _tag = value; } }
 		public bool CompareTag(string tag) { return _tag == tag; }
@@ -300,4 +302,13 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
 	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+}
+
+namespace UnityEngine.SceneManagement {
+	/// <summary>The scene that a game object belongs to; a prefab asset's is not valid.</summary>
+	public struct Scene {
+		readonly bool valid;
+		internal Scene(bool valid) { this.valid = valid; }
+		public bool IsValid() { return valid; }
+	}
 }

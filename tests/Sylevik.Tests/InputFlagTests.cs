@@ -56,4 +56,15 @@ public class InputFlagTests : GameTest
 		play.enabled = true;
 		Assert.Equal("enable", play.calls[4]);
 	}
+
+	[Fact]
+	public void NamedInputSwitchesTheSceneObjectNotAPrefabOfTheSameName()
+	{
+		var prefab = StandIn.CreatePrefab("Other2").AddComponent<InputObject>();
+		var other = new GameObject("Other2").AddComponent<InputObject>();
+
+		NamedInput.SetEnabled("Other2", false);
+		Assert.False(other.inputEnabled);
+		Assert.True(prefab.inputEnabled);
+	}
 }

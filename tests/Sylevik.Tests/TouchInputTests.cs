@@ -162,6 +162,19 @@ public class TouchInputTests : GameTest
 	}
 
 	[Fact]
+	public void FlickSliderMovedToAValueWhileCoastingStopsOnIt()
+	{
+		var slider = Scene<FlickSlider>("Slider", Vector3.zero);
+		StandIn.Swipe(At(-3f, 0f), At(-3f, 0f) + new Vector2(256f, 0f), 8);
+		Frames(10);
+		Assert.False(slider.IsDragging);
+
+		slider.MoveToValue(0.2f);
+		StandIn.Run(3f);
+		Assert.Equal(0.2f, slider.Val);
+	}
+
+	[Fact]
 	public void FlickSliderMovesToTicksAcrossTheSeamWhenLoopingAndStopsAtItsBoundsOtherwise()
 	{
 		var ring = Slider(true, 4);

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Sylevik.Core
 {
 	/// <summary>
-	/// Finds scene objects by a path of names, inactive ones included.
+	/// Finds scene objects by a path of names, inactive ones included, never prefab assets.
 	/// </summary>
 	public static class NamedObjects
 	{
@@ -17,7 +17,7 @@ namespace Sylevik.Core
 			string[] parts = path.TrimStart('/').Split(new char[] { '/' }, 2);
 			foreach (GameObject g in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
 			{
-				if (g.name != parts[0] || (path.StartsWith("/") && g.transform.parent != null))
+				if (!g.scene.IsValid() || g.name != parts[0] || (path.StartsWith("/") && g.transform.parent != null))
 					continue;
 				Transform t = parts.Length == 1 ? g.transform : g.transform.Find(parts[1]);
 				if (t != null)

@@ -658,6 +658,8 @@ namespace Sylevik.UserInput
             
             targetValue = v;
             isTargeting = true;
+            // The move ends any flick, so the slider stops on the value.
+            flickSpeed = 0;
         }
         
         /// <summary>

@@ -35,7 +35,7 @@ namespace UnityEngine {
 
 		/// <summary>Objects of the running scene: not assets, not destroyed.</summary>
 		internal static IEnumerable<GameObject> SceneObjects() {
-			return gameObjects.Where(g => !g.destroyed && !g.transform.root.gameObject.isAsset).ToArray();
+			return gameObjects.Where(g => !g.destroyed && g.scene.IsValid()).ToArray();
 		}
 
 		internal static IEnumerable<GameObject> Descendants(GameObject go, bool includeInactive) {

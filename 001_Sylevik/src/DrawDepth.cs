@@ -39,7 +39,7 @@ public class DrawDepth : MonoBehaviour
 		if( !apply ){
 			apply = new Material(depthShader);
 			// DontSave keeps this runtime material out of the saved scene, which is why OnDisable
-			// destroys it by hand.
+			// destroys it by hand; the next render makes it again.
 			apply.hideFlags = HideFlags.DontSave;
 		}
 	}
@@ -54,6 +54,7 @@ public class DrawDepth : MonoBehaviour
 	
 	//Blit the depth shader on the render
 	void OnRenderImage(RenderTexture source, RenderTexture destination ){ 
+		CreateMaterials();
 		Graphics.Blit(source, destination, apply );	
 	}
 }

@@ -87,8 +87,8 @@ public class Gesture : ScriptableObject
     set
     {
       _cloud = value;
-      // Assumes the last point carries the highest stroke number; an empty list throws here.
-      strokeCount = _cloud[_cloud.Count - 1].stroke + 1;
+      // Assumes the last point carries the highest stroke number; an empty list keeps the count.
+      if (_cloud.Count > 0) strokeCount = _cloud[_cloud.Count - 1].stroke + 1;
       path = GestureUtils.GetPoints(_cloud.ToArray());
     }
   }

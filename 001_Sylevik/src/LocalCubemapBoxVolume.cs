@@ -20,14 +20,14 @@ public class LocalCubemapBoxVolume : LocalCubemapVolume
       else if (innerBounds.Contains(localPosition)) return 1;
 
       Vector3 absPosition = new Vector3(
-         Mathf.Abs(localPosition.x),
-         Mathf.Abs(localPosition.y),
-         Mathf.Abs(localPosition.z)
+         Mathf.Abs(localPosition.x - outerBounds.center.x),
+         Mathf.Abs(localPosition.y - outerBounds.center.y),
+         Mathf.Abs(localPosition.z - outerBounds.center.z)
          );
       Vector3 distance = absPosition - outerBounds.extents;
       Vector3 distanceRange = innerBounds.extents - outerBounds.extents;
-      // Per axis, this gives 0 on the outer face and 1 on the inner face, measured from the local
-      // origin. Example: outer extent 1, inner extent 0.5 and |x| 0.75 give -0.25 / -0.5 = 0.5.
+      // Per axis, this gives 0 on the outer face and 1 on the inner face, measured from the
+      // box's centre. Example: outer extent 1, inner extent 0.5 and |x| 0.75 give -0.25 / -0.5 = 0.5.
       absPosition = new Vector3(
          distance.x / distanceRange.x,
          distance.y / distanceRange.y,

@@ -113,7 +113,8 @@ public class PlayerPrefsSaveData : MonoBehaviour
         if (!string.IsNullOrEmpty(dataString)) {
             // If the stored string does not deserialize to a dictionary, the cast yields null; the
             // check below then logs an error.
-            _collectiblesDataTable = new Hashtable(Json.Deserialize(dataString) as Hashtable);
+            Hashtable data = Json.Deserialize(dataString) as Hashtable;
+            _collectiblesDataTable = data != null ? new Hashtable(data) : null;
         } else {
             ResetCollectibleData();
         }

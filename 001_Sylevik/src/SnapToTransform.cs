@@ -29,7 +29,7 @@ public class SnapToTransform : MonoBehaviour
     {
         _closestIndex = GetBestTargetIndex();
 
-        // -1 means the object is already standing on a target, so no snap starts.
+        // -1 means there is no target or the object is already standing on one, so no snap starts.
         if(_closestIndex > -1) 
         {
             onTargetFound(targets[_closestIndex]);
@@ -39,8 +39,8 @@ public class SnapToTransform : MonoBehaviour
 
     public int GetBestTargetIndex() 
     {
-        // Starts at 0, so an empty targets array returns 0, and Run would then index past the end.
-        int closestDistanceIndex = 0;
+        // Starts at -1, so an empty targets array returns -1.
+        int closestDistanceIndex = -1;
         float closestDistanceSqrMagnitude = Mathf.Infinity;
 
         for(int i = 0; i < targets.Length; i++) 

@@ -294,6 +294,8 @@ namespace UnityEngine {
 	}
 	public class RenderTexture : Texture {
 		public static RenderTexture active { get; set; }
+		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture { width = width, height = height }; }
+		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 	public sealed class Cubemap : Texture { }
 

@@ -47,7 +47,7 @@ namespace UnityEngine {
 
 	public static class Graphics {
 		public static void Blit(Texture source, RenderTexture dest) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat) { if (mat == null) throw new System.ArgumentNullException("mat"); }
 	}
 
 	/// <summary>Static batching only changes how meshes are drawn, so nothing is combined here.</summary>

@@ -149,6 +149,9 @@ public class CoreActionsTests : GameTest
 		Assert.Same(copy.GetComponent<Toggle>(), remote.other);
 		remote.SetTrue();
 		Assert.True(copy.GetComponent<Toggle>().state);
+		remote.other = remote;
+		remote.SetTrue();
+		Assert.False(remote.state);
 
 		var crate = StandIn.CreatePrefab("Crate");
 		StandIn.RegisterResource("Props/Crate", crate);

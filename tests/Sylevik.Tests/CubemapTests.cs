@@ -47,5 +47,9 @@ public class CubemapTests : LooseComponentTest
 		Assert.NotNull(floor.GetTexture("_EnvBoxCube1"));
 		Assert.Equal(0, floor.GetFloat("_EnvBoxWeight1"));
 		Assert.Equal(0, floor.GetFloat("_EnvBoxWeight2"));
+
+		// A box off the local origin ramps about its own centre.
+		var shed = Build<LocalCubemapBoxVolume>("Shed", v => { v.outerBounds = new Bounds(new Vector3(0, 0, 4), new Vector3(4, 4, 4)); v.innerBounds = new Bounds(new Vector3(0, 0, 4), Vector3.one); });
+		Near(0.5f, shed.GetRawWeight(new Vector3(0, 0, 5.25f)));
 	}
 }

@@ -124,6 +124,10 @@ public class FollowTests : LooseComponentTest
 		StandIn.Run(3);
 		Assert.True(near.position == snap.transform.position);
 		Assert.True(near.rotation == snap.transform.rotation);
+
+		snap.targets = new Transform[0];
+		snap.Run();
+		Assert.Equal(-1, snap.closestIndex);
 	}
 
 	[Fact]

@@ -192,6 +192,7 @@ public class GameItemProxyTests : GameItemTest
 		Assert.Equal(3, tex.height);
 		Assert.Equal(TextureWrapMode.Clamp, tex.wrapMode);
 		Assert.Same(tex, sprite.GetComponent<SpriteRenderer>().sprite.texture);
+		Assert.Equal(new Rect(0, 0, 4, 3), sprite.GetComponent<SpriteRenderer>().sprite.rect);
 		Assert.Equal(2, loads);
 		Assert.Equal(1, errors);
 		Assert.Null(broken.GetComponent<MeshRenderer>().material.GetTexture("_MainTex"));

@@ -127,6 +127,7 @@ public class GameItemTests : GameItemTest
 		sword["title"] = "Sword";
 		Assert.Equal(1, changes);
 		Assert.Equal("Sword", GameItem.GetStringValue("sword", "title"));
+		Assert.Equal("none", GameItem.GetStringValue("sword", "subtitle", "none"));
 		Assert.Same(sword, GameItem.Get("sword"));
 		Assert.Same(GameItemGroup.Get("weapons"), sword.Group());
 		Assert.Equal(new[] { "all", "weapons" }, GameItemGroup.GroupsContainingItem("sword").OrderBy(g => g));

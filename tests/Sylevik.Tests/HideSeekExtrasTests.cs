@@ -201,6 +201,7 @@ public class HideSeekExtrasTests : HideSeekTest
 		Assert.All(Lumpy.all.Where(l => l.hiding), l => Assert.True(Vector3.Distance(l.transform.position, seeker.transform.position) > 13.5f));
 		Assert.Null(Find("TapTutorial"));
 		var hider = Lumpy.all.First(l => l.hiding);
+		new GameObject("Head", typeof(SphereCollider)).transform.SetParent(hider.transform, false);
 		seeker.agent.SetDestination(Vector3.Lerp(seeker.transform.position, hider.transform.position, 0.5f));
 		StandIn.Run(2f);
 		Assert.NotNull(Find("TapTutorial"));
@@ -332,6 +333,21 @@ public class HideSeekExtrasTests : HideSeekTest
 	}
 
 	[Fact]
+	public void OnAppleTVAMenuPressDuringTheCountdownDoesNotCutShortTheNextCharacterSelect()
+	{
+		Launch(RuntimePlatform.tvOS);
+		Object.FindObjectOfType<ThemeActions>().ConfirmTheme();
+		StandIn.Run(4.5f);
+		Character("Green").OnSelected();
+		StandIn.Run(1f);
+		StandIn.PressButton("MenuButton");
+		StandIn.Run(10f);
+		Object.FindObjectOfType<ThemeActions>().ConfirmTheme();
+		StandIn.Run(5f);
+		Assert.True(Locator.Get<HideAndSeekCamera>().animator.GetCurrentAnimatorStateInfo(0).IsName("CharacterSelectView"));
+	}
+
+	[Fact]
 	public void OnAppleTVTheClickSearchesWithTheRingUnlessTheMenuIsOpen()
 	{
 		Launch(RuntimePlatform.tvOS);
@@ -371,8 +387,9 @@ public class HideSeekExtrasTests : HideSeekTest
 		Assert.Null(Find("CollectiblesPanel"));
 		Assert.Same(summer, EventSystem.current.currentSelectedGameObject);
 
-		// Near someone hiding, the click finds them first.
+		// Near someone hiding, with a body and a head to hit, the click finds them first.
 		var hider = Lumpy.all.First(l => l.hiding);
+		new GameObject("Head", typeof(SphereCollider)).transform.SetParent(hider.transform, false);
 		seeker.agent.SetDestination(Vector3.Lerp(seeker.transform.position, hider.transform.position, 0.6f));
 		StandIn.Run(3f);
 		StandIn.PressButton("Submit");

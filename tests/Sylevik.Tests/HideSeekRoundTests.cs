@@ -90,6 +90,16 @@ public class HideSeekRoundTests : HideSeekTest
 	}
 
 	[Fact]
+	public void HidersAskedForADifficultyNoSpotHasStillHide()
+	{
+		foreach (var nav in Object.FindObjectsOfType<NavToRandomPoint>()) { nav.useDifficulty = true; nav.difficulty = 0.5f; }
+		PlayToCharacterSelect();
+		Tap("lumpy_Blue");
+		StandIn.Run(5f);
+		Assert.All(Lumpy.all.Where(l => l != Lumpy.theChosenOne), h => Assert.InRange(Vector3.Distance(h.transform.position, h.hidingSpot.position), 0f, 1f));
+	}
+
+	[Fact]
 	public void ClosedEyesCountDownThenTheSearchBegins()
 	{
 		PlayToCharacterSelect();

@@ -86,5 +86,11 @@ public class SaveDataTests : GameTest
 			Assert.False(save.tapTutorialHasPlayed);
 			save.Save();
 		}
+
+		// Collectibles stored in another shape are logged; the tutorial flags still load.
+		PlayerPrefs.SetString(PlayerPrefsSaveData.COLLECTIBLES_KEY, "[1]");
+		save = new GameObject("Save").AddComponent<PlayerPrefsSaveData>();
+		Assert.True(save.swipeTutorialHasPlayed);
+		Assert.Contains(Lines, l => l.Contains("Error getting PlayerPrefsSaveData collectibleData"));
 	}
 }

@@ -71,9 +71,12 @@ public class ScreenAndAnimationTests : LooseComponentTest
 	}
 
 	[Fact]
-	public void DrawDepthSetsUpItsCameraAndGizmosDrawNothing()
+	public void DrawDepthSetsUpItsCameraRendersAgainOnceReenabledAndGizmosDrawNothing()
 	{
 		var depth = Build<DrawDepth>("DepthCamera");
+		StandIn.Frame();
+		depth.enabled = false;
+		depth.enabled = true;
 		StandIn.Frame();
 		Assert.Empty(Lines);
 		Assert.Equal(DepthTextureMode.Depth, depth.GetComponent<Camera>().depthTextureMode & DepthTextureMode.Depth);

@@ -92,6 +92,18 @@ public class SequenceTests : GameTest
 	}
 
 	[Fact]
+	public void AReleasedHandleLeavesItsSequenceRunning()
+	{
+		var log = new List<string>();
+		Sequencer.Create();
+		var handle = new SequenceHandle(Sequencer.RunNew("test").ThenWaitFor(0.25f).ThenDo(() => log.Add("done")));
+		handle.Release();
+		Assert.Null(handle.sequence);
+		StandIn.Run(0.5f, dt);
+		Assert.Equal(new[] { "done" }, log);
+	}
+
+	[Fact]
 	public void ASequenceFromThePoolStartsAsANewOne()
 	{
 		var log = new List<string>();

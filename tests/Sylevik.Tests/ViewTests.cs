@@ -157,6 +157,17 @@ public class ViewTests : GameTest
 		Assert.True(root.visibleViewController.view.gameObject.activeInHierarchy);
 	}
 
+	[Fact]
+	public void ALoadCallbackThatLoadsTheSameViewAgainRunsOnce()
+	{
+		Scene.Build();
+		var menu = Template("Menu", ViewPrefab("Menu"));
+		var loads = 0;
+		menu.LoadView(() => menu.LoadView(() => loads++));
+		Assert.Equal(1, loads);
+		Assert.NotNull(menu.view);
+	}
+
 	[Theory]
 	[InlineData(ViewController.UnloadAction.None)]
 	[InlineData(ViewController.UnloadAction.Destroy)]

@@ -89,6 +89,8 @@ public class HideAndSeekCamera : MonoBehaviour {
 	}
 
 	void OnGameReset(){
+		// Pending pans, views and returns to the chosen Lumpy belong to the game that is over.
+		CancelInvoke();
 		SetLumpyTarget(null);
 		dragRotator.speed = 0.0f;
 

@@ -131,7 +131,8 @@ namespace HideSeek
 					{
 						// Squared distance is enough for ordering and skips the square root; 3
 						// units away stores 9.
-						closeLumpies.Add(lumpyInSearchRange, (Lumpy.theChosenOne.transform.position - contact.bounds.center).sqrMagnitude);
+						if (!closeLumpies.ContainsKey(lumpyInSearchRange))
+							closeLumpies.Add(lumpyInSearchRange, (Lumpy.theChosenOne.transform.position - contact.bounds.center).sqrMagnitude);
 						continue;
 					}
 					
@@ -144,8 +145,8 @@ namespace HideSeek
 					
 					// Check whether this target is a collectible, and whether the player already owns it.
 					HideSeekCollectible collectible = t.GetComponentInParent<HideSeekCollectible>();
-					// One Lumpy with several colliders could reach Add twice; collectibles guard
-					// duplicates here, the lumpy branch does not.
+					// One object with several colliders could reach Add twice; both branches keep
+					// its first collider.
 					if (collectible == null || closeCollectibles.ContainsKey(collectible) || HideSeekCollectible.CheckItemCollected(collectible.collectibleType)) continue;
 					closeCollectibles.Add(collectible, (Lumpy.theChosenOne.transform.position - contact.bounds.center).sqrMagnitude);
 				}

@@ -66,7 +66,7 @@ namespace Sylevik.GameItems {
 		public static string GetStringValue(string id, string key, string defaultValue) {
 			GameItem item = Get(id);
 			if (item != null)
-				return item[key] as string;
+				return item[key] as string ?? defaultValue;
 			return defaultValue;
 		}
 

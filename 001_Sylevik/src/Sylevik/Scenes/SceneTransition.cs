@@ -146,12 +146,15 @@ namespace Sylevik.Scenes {
 				material.SetTexture("_LastTex", source);
 				material.SetFloat("_StartProgress", t);
 			} else if (state == TransitionState.WillLoad) {
-				// ReadPixels reads from the active render target, so the source is made active for
-				// the copy and reset after.
-				RenderTexture.active = source;
-				lastSceneTexture.ReadPixels(new Rect(0f, 0f, Screen.width * resolution, Screen.height * resolution), 0, 0);
+				// ReadPixels reads from the active render target, so the source is scaled to the
+				// capture's size, and that copy is made active for the read and reset after.
+				RenderTexture scaled = RenderTexture.GetTemporary(lastSceneTexture.width, lastSceneTexture.height);
+				Graphics.Blit(source, scaled);
+				RenderTexture.active = scaled;
+				lastSceneTexture.ReadPixels(new Rect(0f, 0f, lastSceneTexture.width, lastSceneTexture.height), 0, 0);
 				lastSceneTexture.Apply();
 				RenderTexture.active = null;
+				RenderTexture.ReleaseTemporary(scaled);
 				
 				material.SetTexture("_LastTex", lastSceneTexture);
 				// One capture per load; later frames keep showing the frozen image.

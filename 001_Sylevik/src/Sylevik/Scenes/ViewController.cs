@@ -130,9 +130,6 @@ namespace Sylevik.Scenes
         /// </summary>
         private void OnViewLoaded()
         {
-            // The flag is cleared before callbacks run, so a callback may start a new LoadView.
-            isViewLoading = false;
-
             SetupView();
 
             //Notify callbacks
@@ -141,9 +138,11 @@ namespace Sylevik.Scenes
                 viewLoadedCallbacks[i]();
             }
             // The list is cleared after all callbacks have run. A callback added by LoadView
-            // during this loop hits the early return, because the view is set, and also runs in
-            // this pass.
+            // during this loop hits the early return, because the load is still flagged, and also
+            // runs in this pass.
             viewLoadedCallbacks.Clear();
+            // The flag is cleared after the callbacks, so a later LoadView starts a new load.
+            isViewLoading = false;
         }
 
         protected virtual void LoadViewFromPrefab(GameObject prefab)

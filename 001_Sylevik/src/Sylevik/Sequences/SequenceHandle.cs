@@ -40,11 +40,14 @@ namespace Sylevik.Sequences {
 		}
 		
 		/// <summary>
-		/// The finalizer runs on the GC thread and disposes into shared static caches.
+		/// Sequences of finalized handles. The finalizer runs on the GC thread, so it only queues the
+		/// sequence here; the Sequencer disposes it into the shared caches on the main thread.
 		/// </summary>
+		internal static readonly System.Collections.Concurrent.ConcurrentQueue<Sequence> finalizedSequences = new System.Collections.Concurrent.ConcurrentQueue<Sequence>();
+		
 		~SequenceHandle() {
 			if(disposeOnDestroy && _sequence != null)
-				_sequence.Dispose();
+				finalizedSequences.Enqueue(_sequence);
 		}
 		void SetNull(Sequence seq) {
 			_sequence = null;
@@ -52,8 +55,10 @@ namespace Sylevik.Sequences {
 		
 		// if you don't want to dispose on destroy, but don't want to keep a reference to the sequence, call this.
 		public void Release() {
-			// Going through the setter disposes the current sequence before the field is cleared.
-			sequence = null;
+			// Drops the reference without disposing, so the sequence runs on.
+			if(_sequence != null)
+				_sequence.onSequenceCompleted -= SetNull;
+			_sequence = null;
 		}
 	}
 }

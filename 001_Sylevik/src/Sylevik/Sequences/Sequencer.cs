@@ -210,6 +210,11 @@ public class Sequencer : MonoBehaviour {
 	
 	void Update() 
 	{
+		// Sequences whose handles were finalized are disposed here, on the main thread.
+		Sequence finalized;
+		while(SequenceHandle.finalizedSequences.TryDequeue(out finalized))
+			finalized.Dispose();
+		
 		// allow the polling to not affect the possibly unstable enumeration of Contexts
 		foreach(var item in newContexts) {
 			// Contexts added during a context's Update wait for the next frame before they start.

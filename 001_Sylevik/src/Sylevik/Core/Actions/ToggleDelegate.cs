@@ -52,7 +52,8 @@ namespace Sylevik.Core.Actions {
 		}
 
 		protected override void SetState(bool val) {
-			if (this.other != null)
+			// As in GetState, a toggle pointing at itself is left alone.
+			if (this.other != null && this.other != this)
 				this.other.state = val;
 		}
 

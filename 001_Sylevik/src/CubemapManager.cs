@@ -52,8 +52,8 @@ public class CubemapManager : MonoBehaviour
 						materials[i].SetFloat(string.Format("_EnvBoxWeight{0}",j), kCubemaps[j].weight);
 					}
 					else {
-						materials[i].SetVector (string.Format("_EnvBoxPos{0}",j), global.transform.position);
-						materials[i].SetTexture(string.Format("_EnvBoxCube{0}",j)	, global.cubemap);
+						materials[i].SetVector (string.Format("_EnvBoxPos{0}",j), global != null ? global.transform.position : Vector3.zero);
+						materials[i].SetTexture(string.Format("_EnvBoxCube{0}",j)	, global != null ? global.cubemap : null);
 						materials[i].SetFloat(string.Format("_EnvBoxWeight{0}",j),0);					
 					}
 				}

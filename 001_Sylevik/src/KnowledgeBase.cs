@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Sylevik.Core.Extensions;
 
@@ -184,7 +185,8 @@ public class KnowledgeBase : ScriptableObject {
         foreach(string part in parts){
           Fact f = facts.Find(delegate(Fact fact) { return fact.key.Trim().Equals(part.Trim()); });
           if(f != null){
-            result = result.Replace(part.Trim(), f.strVal);
+            // Only whole tokens are replaced, never the key's text inside a longer token.
+            result = Regex.Replace(result, @"(?<=^|[\s()+*/\[\]>=<.,-])" + Regex.Escape(part.Trim()) + @"(?=$|[\s()+*/\[\]>=<.,-])", f.strVal.Replace("$", "$$"));
           }
         }
         return result;

@@ -48,4 +48,18 @@ public class CubemapTests : LooseComponentTest
 		Assert.Equal(0, floor.GetFloat("_EnvBoxWeight1"));
 		Assert.Equal(0, floor.GetFloat("_EnvBoxWeight2"));
 	}
+
+	[Fact]
+	public void ManagerWithNoLocalCubemapPadsItsMaterialsAtNoWeight()
+	{
+		MainCamera(Vector3.zero);
+		var floor = new Material(Shader.Find("Reflective/BoxProjected"));
+		Build<CubemapManager>("Cubemaps", m => {
+			m.materials.Add(floor);
+			m.volumes.Add(Build<BoxVolume>("Room", v => v.bounds = new Bounds(Vector3.zero, new Vector3(2, 2, 2))));
+		});
+		StandIn.Frame();
+		Assert.True(floor.HasProperty("_EnvBoxWeight2"));
+		Assert.Equal(0, floor.GetFloat("_EnvBoxWeight0"));
+	}
 }

@@ -332,6 +332,22 @@ public class HideSeekExtrasTests : HideSeekTest
 	}
 
 	[Fact]
+	public void OnAppleTVSwipesPastTheScreensEdgeDoNotHoldTheCursorThere()
+	{
+		Launch(RuntimePlatform.tvOS);
+		var middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		for (int i = 0; i < 3; i++)
+		{
+			StandIn.Swipe(middle, middle + new Vector2(1000f, 0f));
+			StandIn.Run(0.6f);
+		}
+		Assert.Equal(Screen.width, CursorStandaloneInputModule.cursorPosition.x, 1);
+		StandIn.Swipe(middle, middle - new Vector2(400f, 0f));
+		StandIn.Run(0.6f);
+		Assert.InRange(CursorStandaloneInputModule.cursorPosition.x, Screen.width - 200f, Screen.width - 100f);
+	}
+
+	[Fact]
 	public void OnAppleTVTheClickSearchesWithTheRingUnlessTheMenuIsOpen()
 	{
 		Launch(RuntimePlatform.tvOS);

@@ -300,4 +300,12 @@ public class KnowledgeTests : GameTest
 		sink.gameObject.SendMessage("Run");
 		Assert.Equal(new[] { "Cheer" }, sink.messages);
 	}
+
+	[Fact]
+	public void FactKeysAreReplacedOnlyAsWholeTokens()
+	{
+		var kb = Base("World", "hp", "3", "maxhp", "10");
+		var rules = Rules(NewRule("status", new string[0], "hp of maxhp, hpBar"));
+		Assert.Equal("3 of 10, hpBar", kb.Query(rules).replacedText);
+	}
 }

@@ -90,4 +90,35 @@ public class MessageTests : GameTest
 		Assert.Equal(new[] { "start", "finish" }, runs);
 		Assert.False(viewer.showing);
 	}
+
+	[Fact]
+	public void NextAndAMessageShownOverAnotherAdvanceOneMessageAtATime()
+	{
+		var tips = new GameObject("Tips").AddComponent<MessageBoard>();
+		var runs = new List<string>();
+		var viewer = Viewer("Tips", runs);
+		var bubble = Scene.Child(viewer.gameObject, "Bubble").AddComponent<MessageView>();
+		viewer.views = new[] { bubble };
+		var shown = new List<object>();
+		bubble.onShow.AddListener(v => shown.Add(v.message.data));
+		viewer.gameObject.SetActive(true);
+		foreach (var tip in new[] { "one", "two", "three", "four" }) tips.Post(new Message("tip", tip));
+		StandIn.Frame();
+
+		viewer.ShowNextMessage();
+		StandIn.Frame();
+		viewer.ShowMessage(new Message("tip", "urgent"));
+		StandIn.Frame();
+		bubble.Hide();
+		StandIn.Frame();
+		Assert.Equal(new[] { "one", "two", "urgent", "three" }, shown);
+		Assert.Single(tips.messages);
+		viewer.ShowNextMessage();
+		StandIn.Frame();
+		viewer.ShowNextMessage();
+		Assert.Equal(new[] { "one", "two", "urgent", "three", "four" }, shown);
+		Assert.Equal(new[] { "start", "finish" }, runs);
+		Assert.False(viewer.showing);
+	}
+
 }

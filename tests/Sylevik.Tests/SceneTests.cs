@@ -139,6 +139,11 @@ public class SceneTests : GameTest
 		Assert.Same(captured, material.GetTexture("_LastTex"));
 		Assert.Equal(new[] { 0f, 0f, 0.25f, 0.5f, 0.75f }, fade);
 		Assert.False(camera.enabled);
+
+		// The next load shows its transition from the start.
+		Locator.Get<SceneManager>().LoadScene("Level");
+		Assert.True(camera.enabled);
+		Assert.Equal(0f, material.GetFloat("_FinishProgress"));
 	}
 
 	class Near : IEqualityComparer<float>

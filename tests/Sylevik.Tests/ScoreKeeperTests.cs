@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Sylevik;
 using Sylevik.ScoreKeeper;
 using UnityEngine;
@@ -255,5 +256,31 @@ public class ScoreKeeperTests : GameTest
 			ScoreKeeperBase.UnregisterData("stats");
 		}
 		Assert.Null(ScoreKeeperBase.GetData("stats"));
+	}
+
+	[Fact]
+	public void ObjectivesWithNoDataToReadAreNotMet()
+	{
+		var plain = Def(ValueType.Int, "score", "GreaterThanOrEqual", "8").Build();
+		var unregistered = Def(ValueType.Int, "stats.score", "GreaterThanOrEqual", "8").Build();
+		var group = new ObjectiveGroup(ObjectiveGroup.Mode.Any, new List<IObjective> { plain, unregistered }, 1f);
+		Assert.False(group.Check());
+		Assert.Equal(0f, group.GetPercentComplete(null));
+	}
+
+	[Fact]
+	public void DecimalTargetsAreReadWithAPointInAnyCulture()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			var keeper = new Keeper();
+			keeper.Speed.Value = 3f;
+			keeper.Distance.Value = 3.0;
+			Assert.True(Def(ValueType.Float, "speed", "GreaterThan", "2.5").Build().Check(keeper.Data));
+			Assert.True(Def(ValueType.Double, "distance", "WithinInclusive", "2.5", "3.5").Build().Check(keeper.Data));
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 }

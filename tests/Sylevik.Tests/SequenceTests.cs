@@ -138,6 +138,7 @@ public class SequenceTests : GameTest
 		// A zero interval counts as finished.
 		Assert.Equal(1f, IntervalFunction.Linear.Evaluate(0f, 0f));
 		Assert.Equal(0f, IntervalFunction.HalfCosine.Evaluate(0f, 0f), 5);
+		Assert.Equal(0f, IntervalFunction.InverseLinear.Evaluate(0f, 0f));
 	}
 
 	[Fact]
@@ -188,4 +189,20 @@ public class SequenceTests : GameTest
 		Assert.True(rect.anchoredPosition == new Vector2(10f, 20f));
 		Assert.Equal(90f, go.transform.rotation.eulerAngles.y, 3);
 	}
+
+	[Fact]
+	public void RepeatsWithNothingToRepeatLetTheOthersRunAndFinishedNamesAreFree()
+	{
+		var log = new List<string>();
+		Sequencer.Create();
+		Sequencer.RunNew("test").ThenWaitFor(0.25f).ThenDo(() => log.Add("after"));
+		Sequencer.RunNew("test", "intro").ThenDo(() => log.Add("intro")).OnlyOnce().RepeatForever();
+		Sequencer.RunNew("test", "empty").Repeat(2);
+		StandIn.Run(1f, dt);
+		Assert.Equal(new[] { "intro", "after" }, log);
+		Assert.NotNull(Sequencer.Contexts["test"].GetSequence("intro"));
+		Assert.Null(Sequencer.Contexts["test"].GetSequence("empty"));
+		Assert.Null(Sequencer.Contexts["test"].GetSequence("never"));
+	}
+
 }

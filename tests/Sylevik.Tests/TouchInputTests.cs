@@ -89,6 +89,14 @@ public class TouchInputTests : GameTest
 		StandIn.SetTouches(Finger(3, At(3f, 0f), TouchPhase.Began));
 		StandIn.Frame();
 		Assert.Equal(new[] { "high", "low", "began 3" }, calls);
+
+		// With no raycast handler left, the mask still holds the 2D handler's layer.
+		calls.Clear();
+		TouchHandler.RegisterHandler(card);
+		TouchHandler.instance.UpdateLayerMask();
+		StandIn.SetTouches(Finger(4, At(0f, 0f), TouchPhase.Began));
+		StandIn.Frame();
+		Assert.Equal(new[] { "high", "2d Card", "began 4" }, calls);
 		TouchHandler.onTouchBegan -= began;
 	}
 

@@ -234,4 +234,23 @@ public class ViewTests : GameTest
 		Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Hidden"));
 		Assert.Equal(1f, animator.speed);
 	}
+
+	[Fact]
+	public void AViewWhoseSceneLoadWasCancelledLoadsOnTheNextTry()
+	{
+		Scene.Build();
+		SceneTests.RegisterScene("HelpScene", scene => scene.AddComponent<View>());
+		SceneTests.RegisterScene("Level");
+		var help = Template("Help", null);
+		help.scene = "HelpScene";
+		StandIn.Frame();
+		var loaded = new List<bool>();
+
+		help.LoadView(() => loaded.Add(help.isViewLoaded));
+		Locator.Get<SceneManager>().LoadScene("Level", false, false);
+		StandIn.Frame();
+		help.LoadView(() => loaded.Add(help.isViewLoaded));
+		StandIn.Frame();
+		Assert.Equal(new[] { false, true }, loaded);
+	}
 }

@@ -80,7 +80,8 @@ namespace HideSeek {
                             // Faster swipes move further: the gain grows from about 0.3 at rest,
                             // e.g. a 600-pixel delta gives about 1.0.
                             float scaleFactor = ((touch.deltaPosition.magnitude - 0.01f) * 0.7f / 600 + 0.3f);
-                            touchPos += touch.deltaPosition * scaleFactor;
+                            // The target stays on the screen, as the cursor does.
+                            touchPos = (touchPos + touch.deltaPosition * scaleFactor).Clamp(Vector2.zero, new Vector2(Screen.width, Screen.height));
                         }
                     }
                 }

@@ -113,6 +113,8 @@ namespace Sylevik.Messages {
 				
 				yield return new WaitForSeconds(delay);
 				
+				// A view shown again while still showing keeps a single listener.
+				currentView.onHide.RemoveListener(MessageHidden);
 				currentView.onHide.AddListener(MessageHidden);
 				currentView.Show();
 			} else {
@@ -127,10 +129,13 @@ namespace Sylevik.Messages {
 		}
 		
 		public void HideMessage() {
-			// Also cancels a message still waiting out its delay.
+			// Also cancels a message still waiting out its delay. The viewer's own hide does not
+			// advance the queue; its callers decide what comes next.
 			StopAllCoroutines();
 			if (currentView != null) {
+				currentView.onHide.RemoveListener(MessageHidden);
 				currentView.Hide();
+				currentView = null;
 			}
 		}
 		

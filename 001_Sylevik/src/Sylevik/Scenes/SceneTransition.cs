@@ -100,6 +100,8 @@ namespace Sylevik.Scenes {
 		void OnLoadStart(SceneLoadRequest req) {
 			camera.enabled = true;
 			material.SetFloat("_StartProgress", 1f);
+			// A fade-out left by an earlier transition starts over.
+			material.SetFloat("_FinishProgress", 0f);
 			// The frame is captured on the next render, in WillLoad.
 			state = TransitionState.WillLoad;
 		}

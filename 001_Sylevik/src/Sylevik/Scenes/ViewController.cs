@@ -157,13 +157,13 @@ namespace Sylevik.Scenes
         {
             SceneManager sceneMnger = Core.Locator.Get<SceneManager>();
             sceneMnger.LoadScene(scene, additiveSceneLoad, false, (ManagedScene s) => {
-                // When the scene load returns null, OnViewLoaded is never called. isViewLoading
-                // stays true, and every later LoadView only queues its callback.
+                // A cancelled load (null scene) still completes, with view null, as when there is
+                // no view to show, so queued callbacks run and a later LoadView loads again.
                 if (s != null)
                 {
                     view = s.GetComponent<View>();
-                    OnViewLoaded();
                 }
+                OnViewLoaded();
             });
         }
 	

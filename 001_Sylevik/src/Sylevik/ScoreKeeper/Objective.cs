@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using Sylevik.Core;
 
 namespace Sylevik.ScoreKeeper 
@@ -71,18 +72,18 @@ namespace Sylevik.ScoreKeeper
 					return null;
 
 				case ValueType.Int:
-					// Parse throws on empty or malformed targets. Numeric parsing follows the
-					// current culture.
+					// Parse throws on empty or malformed targets. Float and double targets are read
+					// with a decimal point, whatever the current culture.
 					return BuildInternal<System.Int32>(Int32.Parse(targetValueA), Int32.Parse(targetValueB));
 
 				case ValueType.Long:
 					return BuildInternal<System.Int64>(Int64.Parse(targetValueA), Int64.Parse(targetValueB));
 
 				case ValueType.Float:
-					return BuildInternal<System.Single>(Single.Parse(targetValueA), Single.Parse(targetValueB));
+					return BuildInternal<System.Single>(Single.Parse(targetValueA, CultureInfo.InvariantCulture), Single.Parse(targetValueB, CultureInfo.InvariantCulture));
 
 				case ValueType.Double:
-					return BuildInternal<System.Double>(Double.Parse(targetValueA), Double.Parse(targetValueB));
+					return BuildInternal<System.Double>(Double.Parse(targetValueA, CultureInfo.InvariantCulture), Double.Parse(targetValueB, CultureInfo.InvariantCulture));
 
 				case ValueType.Bool:
 					return BuildInternal<System.Boolean>(Boolean.Parse(targetValueA), Boolean.Parse(targetValueB));
@@ -180,10 +181,12 @@ namespace Sylevik.ScoreKeeper
 			//Try to get the Variant Dictionary from the scorekeeper
 			if (dictionary == null && propertyName.Contains("."))
 			{
-				// Dotted names resolve their own data set when no dictionary is given. An undotted
-				// name with a null dictionary throws below.
+				// Dotted names resolve their own data set when no dictionary is given.
 				dictionary = ScoreKeeperBase.GetData(dataName);
 			}
+			// With no data set to read (an undotted name, or a set not registered) the objective
+			// is not met.
+			if (dictionary == null) return false;
 
 			ValType val = dictionary.Get<ValType>(identifier);
 			return condition.Check(val);
@@ -204,6 +207,7 @@ namespace Sylevik.ScoreKeeper
 			{
 				dictionary = ScoreKeeperBase.GetData(dataName);
 			}
+			if (dictionary == null) return 0f;
 
 			ValType val = dictionary.Get<ValType>(identifier);
 

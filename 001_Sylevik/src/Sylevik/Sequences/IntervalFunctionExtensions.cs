@@ -15,7 +15,7 @@ namespace Sylevik.Sequences
         /// Elapsed time is not clamped, so an elapsed time of 3 with an interval of 2 gives 1.5.
         /// </summary>
         public static Evaluator LinearIntervalFunction              = (float elapsed, float interval) => { return Mathf.Abs(interval) < Mathf.Epsilon ? 1.0f : elapsed / interval; };
-        public static Evaluator InverseLinearIntervalFunction       = (float elapsed, float interval) => { return Mathf.Abs(interval) < Mathf.Epsilon ? 1.0f : 1.0f - (elapsed / interval); };
+        public static Evaluator InverseLinearIntervalFunction       = (float elapsed, float interval) => { return Mathf.Abs(interval) < Mathf.Epsilon ? 0.0f : 1.0f - (elapsed / interval); };
         /// <summary>
         /// This curve makes one full cosine cycle. It goes 0 at the start, 1 at the midpoint and
         /// back to 0 at the end, so a zero interval returns 0.

@@ -185,6 +185,8 @@ namespace Sylevik.Sequences {
 					return;
 				} else {
 					RequeueActionsForRepeat();
+					// A pass with nothing to run (every item OnlyOnce, or none) ends in this frame.
+					if (sequence.Count == 0) return;
 				}
 			}
 			

@@ -97,9 +97,8 @@ public class SequencerContext {
 	public Sequence GetSequence(string name) 
 	{
 		if(name == null) return null;
-		// Dictionary indexing throws KeyNotFoundException for an unknown name, unlike the null
-		// case.
-		return sequenceMap[name];
+		Sequence sequence;
+		return sequenceMap.TryGetValue(name, out sequence) ? sequence : null;
 	}
 	
 	/// <summary>

@@ -500,14 +500,13 @@ namespace Sylevik.UserInput
 		}
 
 		/// <summary>
-		/// Rebuilds the mask from raycast handlers only, so layers used only by Collider2D handlers
-		/// drop out.
+		/// Rebuilds the mask from the raycast and Collider2D handlers' layers.
 		/// </summary>
 		public void UpdateLayerMask(){
 			layerMask = 0;
 			foreach(var kvp in _handlers){
 				foreach(var handlerInfo in kvp.Value){
-					if (handlerInfo.raycastHandler != null){
+					if (handlerInfo.raycastHandler != null || handlerInfo.collider2DHandler != null){
 						layerMask |= 1 << (handlerInfo.layer & 31);
 					}
 				}

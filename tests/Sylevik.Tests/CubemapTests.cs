@@ -52,4 +52,18 @@ public class CubemapTests : LooseComponentTest
 		var shed = Build<LocalCubemapBoxVolume>("Shed", v => { v.outerBounds = new Bounds(new Vector3(0, 0, 4), new Vector3(4, 4, 4)); v.innerBounds = new Bounds(new Vector3(0, 0, 4), Vector3.one); });
 		Near(0.5f, shed.GetRawWeight(new Vector3(0, 0, 5.25f)));
 	}
+
+	[Fact]
+	public void ManagerWithNoLocalCubemapPadsItsMaterialsAtNoWeight()
+	{
+		MainCamera(Vector3.zero);
+		var floor = new Material(Shader.Find("Reflective/BoxProjected"));
+		Build<CubemapManager>("Cubemaps", m => {
+			m.materials.Add(floor);
+			m.volumes.Add(Build<BoxVolume>("Room", v => v.bounds = new Bounds(Vector3.zero, new Vector3(2, 2, 2))));
+		});
+		StandIn.Frame();
+		Assert.True(floor.HasProperty("_EnvBoxWeight2"));
+		Assert.Equal(0, floor.GetFloat("_EnvBoxWeight0"));
+	}
 }

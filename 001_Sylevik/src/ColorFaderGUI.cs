@@ -52,6 +52,10 @@ public class ColorFaderGUI : MonoBehaviour {
         }
     }
     
+    void OnDestroy() {
+        Destroy(texture);
+    }
+
     void SetColor(Color c) {
         texture.SetPixel(0,0,c);
         texture.Apply();

@@ -49,6 +49,8 @@ public class ContinuousShake : MonoBehaviour
             // magnitudeAccel keeps running between shakes, so a negative value set by FadeOut also
             // fades later shakes.
             magnitude = Mathf.Max(0, magnitude + magnitudeAccel * Time.deltaTime);
+            // A shake that has faded out leaves the object at its pose from Start.
+            if (magnitude == 0) FadeOut(0);
         }
     }
 
@@ -65,7 +67,12 @@ public class ContinuousShake : MonoBehaviour
 
     public void FadeOut(float duration)
     {
-        if (duration == 0) magnitude = 0;
+        if (duration == 0)
+        {
+            magnitude = 0;
+            transform.localPosition = initialPos;
+            transform.localRotation = initialRot;
+        }
         else
         {
             // Example: duration 2 gives -0.5 per second, fading from 1 to 0 in 2 seconds.

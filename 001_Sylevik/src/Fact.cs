@@ -76,8 +76,8 @@ public class Fact
 			strVal = val.ToString();
 		}
 		catch{
-			if(writeType != WriteTypes.Set){
-				Debug.LogWarning("'Set' is the only allowed write type for string values. You used "+ writeType.ToString());
+			if(w != WriteTypes.Set){
+				Debug.LogWarning("'Set' is the only allowed write type for string values. You used "+ w.ToString());
 			}
 			strVal = s;
 			val = strVal.GetHashCode();

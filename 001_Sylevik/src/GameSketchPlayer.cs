@@ -49,6 +49,7 @@ public class GameSketchPlayer:MonoBehaviour
 		if(Camera.main != null)
 		{
 			Debug.Log("Deleting main camera: " + Camera.main.name + ", story cameras are managed and nodes will have their own");
+			Destroy(Camera.main.GetComponent<AudioListener>());
 			Destroy(Camera.main);
 		}
 

@@ -31,7 +31,7 @@ public class LocalCubemapSphereVolume : LocalCubemapVolume
 
    void OnDrawGizmos()
    {
-      Gizmos.matrix = transform.localToWorldMatrix;
+      Gizmos.matrix = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
       Gizmos.color = Color.yellow;
       Gizmos.DrawWireSphere(Vector3.zero, outerRadius);
       Gizmos.DrawWireSphere(Vector3.zero, innerRadius);

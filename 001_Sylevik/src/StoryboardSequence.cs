@@ -14,6 +14,7 @@ public class StoryboardSequence:MonoBehaviour
   public bool loop;
 
   private Material storyBoardMat;
+  private Mesh storyBoardMesh;
   private int curIndex;
   private float nextFrameTime;
   private bool running;
@@ -59,6 +60,13 @@ public class StoryboardSequence:MonoBehaviour
     // Built in Awake so the material exists before Start calls StartSequence and the renderer is
     // first created.
     storyBoardMat = new Material(Shader.Find(shader));
+  }
+
+  void OnDestroy()
+  {
+    // The material and the quad's mesh are made here, so they go with the sequence.
+    Destroy(storyBoardMat);
+    Destroy(storyBoardMesh);
   }
 
   void Start ()
@@ -191,7 +199,7 @@ public class StoryboardSequence:MonoBehaviour
     if(meshFilter == null)
     {
       meshFilter = gameObject.AddComponent<MeshFilter>();
-      meshFilter.mesh = new Mesh();
+      meshFilter.mesh = storyBoardMesh = new Mesh();
       meshFilter.mesh.name = "StoryboardMesh";
       UpdateMesh(meshFilter.mesh);
     }

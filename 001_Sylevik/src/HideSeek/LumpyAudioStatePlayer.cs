@@ -38,13 +38,15 @@ namespace HideSeek
 
         public void UpdateState()
         {
+            // Stops the previous state's repeat loop, also when no entry matches the new state.
+            StopAllCoroutines();
             for (int i = 0; i < states.states.Length; i++)
             {
                 // Every match stops earlier coroutines, so only the last matching entry keeps
                 // playing.
                 if (states.states[i].state.Equals(state))
                 {
-                    // Stops the previous state's repeat loop before the new one starts.
+                    // Stops an earlier matching entry before this one starts.
                     StopAllCoroutines();
                     StartCoroutine(PlayState(states.states[i]));
                 }

@@ -37,10 +37,10 @@ namespace HideSeek
         {
             if (agent != null)
             {
-                // Move shifts the agent by an offset; listeners still receive that value.
+                // Move shifts the agent by an offset; listeners receive the point it moved to.
                 agent.Move(position);
 
-                onDestinationChange(position);
+                onDestinationChange(agent.transform.position);
             }
         }
     }

@@ -271,6 +271,13 @@ namespace Sylevik.Audio
 		
 		void OnDestroy()
 		{
+			// A duplicate that Init destroys shares the registered manager's context name, so it
+			// leaves that manager's sequences and entry be.
+			if (_instances.ContainsKey(groupName) && _instances[groupName] != this)
+			{
+				return;
+			}
+			_instances.Remove(groupName);
 			Sequencer.StopAllSequencesInContext(actionContextName);
 		}
 		
@@ -410,7 +417,8 @@ namespace Sylevik.Audio
 				foreach (AudioSource src in activeAudioSources)
 				{
 					NamedAudioClip namedClip;
-					if (clipMap.TryGetValue(src.clip.name, out namedClip))
+					// An external source may have been destroyed while it played.
+					if (src != null && clipMap.TryGetValue(src.clip.name, out namedClip))
 					{
 						src.volume = namedClip.volume * volume;
 					}

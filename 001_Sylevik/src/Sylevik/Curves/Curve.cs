@@ -38,7 +38,7 @@ namespace Sylevik.Curves {
             get {
                 // Open curves have one span fewer than points; closed curves add the span from the
                 // last point back to the first.
-                return (useNodes ? nodes.Length : pts.Length) - (closed ? 0 : 1);
+                return (useNodes && nodes != null && nodes.Length > 0 ? nodes.Length : pts.Length) - (closed ? 0 : 1);
             }
         }
 

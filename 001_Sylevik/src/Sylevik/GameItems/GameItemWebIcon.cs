@@ -12,6 +12,9 @@ namespace Sylevik.GameItems {
 
 		protected Renderer renderer;
 
+		// The icon URL last asked of the cache, unloaded when another replaces it or at destroy.
+		private string loadedIcon;
+
 		/// <summary>
 		/// Clears the texture on start so nothing stale shows before the download finishes.
 		/// </summary>
@@ -29,6 +32,10 @@ namespace Sylevik.GameItems {
 				if(LocalFileCache.instance == null) {
 					return;
 				}
+				if(loadedIcon != null && loadedIcon != icon) {
+					LocalFileCache.instance.UnloadImage(loadedIcon);
+				}
+				loadedIcon = icon;
 				LocalFileCache.instance.LoadImageFromURL(icon, (tex) => {
 					if (tex != null) {
 						tex.wrapMode = TextureWrapMode.Clamp;
@@ -43,10 +50,9 @@ namespace Sylevik.GameItems {
 		}
 
 		private void OnDestroy() {
-			// Releases the cached image loaded for the current icon URL.
-			string icon = item != null ? item["icon"] as string : null;
-			if(item != null && !string.IsNullOrEmpty(icon)) {
-				LocalFileCache.instance.UnloadImage(icon);
+			// Releases the cached image loaded for the last icon URL.
+			if(loadedIcon != null && LocalFileCache.instance != null) {
+				LocalFileCache.instance.UnloadImage(loadedIcon);
 			}
 		}
 	}

@@ -1,8 +1,8 @@
 /*
  * Shows a game item's icon on the attached SpriteRenderer. OnChange reads the item's "icon" string
  * and asks the shared LocalFileCache to load it. The callback then either builds a sprite and
- * raises onLoad, or raises onError and logs. OnDestroy unloads the icon key of the item current at
- * that time.
+ * raises onLoad, or raises onError and logs. A new icon key unloads the one asked for before, and
+ * OnDestroy unloads the last one.
  */
 using UnityEngine;
 using UnityEngine.Networking;
@@ -16,6 +16,8 @@ namespace Sylevik.GameItems
          */
 
         protected SpriteRenderer spriteRenderer;
+
+        private string loadedIcon;
 
         public string textureProperty = "_MainTex";
 
@@ -56,6 +58,12 @@ namespace Sylevik.GameItems
 
             if (item != null && !string.IsNullOrEmpty(icon))
             {
+                if (loadedIcon != null && loadedIcon != icon)
+                {
+                    LocalFileCache.instance.UnloadImage(loadedIcon);
+                }
+                loadedIcon = icon;
+
                 LocalFileCache.instance.LoadImageFromURL(icon, delegate (Texture2D tex)
                 {
                     if (tex != null)
@@ -80,11 +88,9 @@ namespace Sylevik.GameItems
 
         void OnDestroy()
         {
-            string oldIcon = item != null ? item["icon"] as string : null;
-
-            if (item != null && !string.IsNullOrEmpty(oldIcon))
+            if (loadedIcon != null)
             {
-                LocalFileCache.instance.UnloadImage(oldIcon);
+                LocalFileCache.instance.UnloadImage(loadedIcon);
             }
         }
     }

@@ -71,8 +71,11 @@ namespace Sylevik.SaveData
 			var model = new SaveDataSerializer ();
 			// Merges the file into obj instead of building a new one, so fields not in the file
 			// keep their current values.
-			model.Deserialize (fs, obj, typeof(T));
-			fs.Close ();
+			try {
+				model.Deserialize (fs, obj, typeof(T));
+			} finally {
+				fs.Close ();
+			}
 			return true;
 		}
 

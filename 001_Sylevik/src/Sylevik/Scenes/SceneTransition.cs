@@ -74,6 +74,12 @@ namespace Sylevik.Scenes {
 			camera.cullingMask = 0;
 			camera.depth = 100f;
 		}
+
+		void OnDestroy() {
+			// The copied material and the capture texture are made in Awake, so they go here.
+			Destroy(material);
+			Destroy(lastSceneTexture);
+		}
 		
 		void OnEnable() {
 			sceneManager.onLoadStart += OnLoadStart;

@@ -342,7 +342,7 @@ namespace Sylevik.Scenes
         {
             ViewController viewCtrl = GetChild(name);
             // An existing child with this name is reused. Otherwise a fresh copy is taken from the
-            // ViewProvider. If none is found, ctrl stays null and the next call fails on it.
+            // ViewProvider. If none is found, nothing is shown.
             if (viewCtrl == null)
             {
                 //Find the view controller in the ViewProvider using the name 
@@ -356,7 +356,10 @@ namespace Sylevik.Scenes
                 }
             }
 
-            ShowViewController(viewCtrl, animated);
+            if (viewCtrl != null)
+            {
+                ShowViewController(viewCtrl, animated);
+            }
         }
 
         /// <summary>
@@ -412,9 +415,9 @@ namespace Sylevik.Scenes
             RemoveChild(ctrl);
 
             //if the view being dismissed is modal, renable input to views underneath 
-            if (ctrl.modal)
+            if (ctrl.modal && !children.Exists(c => c.modal))
             {
-                // Input is enabled even if another modal child is still open.
+                // Input comes back only once no other modal child is open.
                 SetInputEnabled(true);
             }
 

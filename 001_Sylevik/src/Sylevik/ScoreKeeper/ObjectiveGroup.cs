@@ -49,8 +49,8 @@ namespace Sylevik.ScoreKeeper
 			for (int i = 0; i < objectives.Count; i++) 
 			{
 				var objective = objectives[i];
-				// Unlike Listen, this does not remove SendCompletionUpward from the children.
 				objective.StopListening(scoreKeeper);
+				objective.onCompleted -= SendCompletionUpward;
 			}
 		}
 		

@@ -75,7 +75,8 @@ namespace HideSeek
         IEnumerator DeleteCollectibleIcon( float delay )
         {
             yield return new WaitForSeconds( delay );
-            HideSeekCollectible.isCollectible = true;
+            // Back on only if a search still runs; a reset meanwhile leaves collecting off.
+            HideSeekCollectible.isCollectible = Lumpy.IsSearchActive();
             // Only the first child is destroyed, so this assumes the icon is the only child left
             // when the popup closes.
             if ( transform.childCount > 0 )

@@ -34,16 +34,16 @@ namespace HideSeek
             {
                 var point = NavPoint.all[Random.Range(0, NavPoint.all.Count)];
 
-                if (useDifficulty && NavPoint.all.Exists(p =>
-                    p.hideDifficulty >= difficulty - difficultyPrecision &&
-                    p.hideDifficulty <= difficulty + difficultyPrecision))
+                System.Predicate<NavPoint> outOfBand = p =>
+                    p.hideDifficulty < difficulty - difficultyPrecision ||
+                    p.hideDifficulty > difficulty + difficultyPrecision;
+
+                if (useDifficulty && !NavPoint.all.TrueForAll(outOfBand))
                 {
                     // Keeps drawing until the difficulty lies within the band; with difficulty 0.5
                     // and precision 0.1 it accepts 0.4 to 0.6. With no point in the band, the
                     // first draw stands.
-                    while (
-                        point.hideDifficulty < difficulty - difficultyPrecision ||
-                        point.hideDifficulty > difficulty + difficultyPrecision)
+                    while (outOfBand(point))
                         {
                         point = NavPoint.all[Random.Range(0, NavPoint.all.Count)];
                         }

@@ -185,8 +185,10 @@ public class KnowledgeBase : ScriptableObject {
         foreach(string part in parts){
           Fact f = facts.Find(delegate(Fact fact) { return fact.key.Trim().Equals(part.Trim()); });
           if(f != null){
-            // Only whole tokens are replaced, never the key's text inside a longer token.
-            result = Regex.Replace(result, @"(?<=^|[\s()+*/\[\]>=<.,-])" + Regex.Escape(part.Trim()) + @"(?=$|[\s()+*/\[\]>=<.,-])", f.strVal.Replace("$", "$$"));
+            // Only whole tokens are replaced, never the key's text inside a longer token: the key
+            // must stand between separators like those the string is split on, or at either end.
+            const string separator = @"[\s()+*/\[\]>=<.,-]";
+            result = Regex.Replace(result, "(?<=^|" + separator + ")" + Regex.Escape(part.Trim()) + "(?=$|" + separator + ")", f.strVal.Replace("$", "$$"));
           }
         }
         return result;

@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using UnityEngine;
 
 namespace Sylevik.Sequences {
@@ -43,7 +44,7 @@ namespace Sylevik.Sequences {
 		/// Sequences of finalized handles. The finalizer runs on the GC thread, so it only queues the
 		/// sequence here; the Sequencer disposes it into the shared caches on the main thread.
 		/// </summary>
-		internal static readonly System.Collections.Concurrent.ConcurrentQueue<Sequence> finalizedSequences = new System.Collections.Concurrent.ConcurrentQueue<Sequence>();
+		internal static readonly ConcurrentQueue<Sequence> finalizedSequences = new ConcurrentQueue<Sequence>();
 		
 		~SequenceHandle() {
 			if(disposeOnDestroy && _sequence != null)

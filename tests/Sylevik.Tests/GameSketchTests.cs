@@ -1,7 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameSketchNamespace;
 using Sylevik.Core;
 using Sylevik.Scenes;
@@ -11,15 +9,6 @@ using Xunit;
 
 public class GameSketchTests : GameTest
 {
-	public GameSketchTests()
-	{
-		// The touch handler's registry and cache are static, as in the game; each test starts them empty.
-		var statics = BindingFlags.NonPublic | BindingFlags.Static;
-		((IDictionary)typeof(TouchHandler).GetField("_handlers", statics).GetValue(null)).Clear();
-		((IList)typeof(TouchHandler).GetField("sortedPriorities", statics).GetValue(null)).Clear();
-		TouchHandler.touches.Clear();
-	}
-
 	static GameObject MainCamera()
 	{
 		var cam = new GameObject("Main Camera");

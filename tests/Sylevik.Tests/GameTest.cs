@@ -34,6 +34,9 @@ public abstract class GameTest : IDisposable
 		Lumpy.congaLine.Clear();
 		((System.Collections.IDictionary)typeof(Locator).GetField("services", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		((System.Collections.IDictionary)typeof(Sylevik.Audio.AudioManager).GetField("_instances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		((System.Collections.IDictionary)typeof(Sylevik.UserInput.TouchHandler).GetField("_handlers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		((System.Collections.IList)typeof(Sylevik.UserInput.TouchHandler).GetField("sortedPriorities", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		Sylevik.UserInput.TouchHandler.touches.Clear();
 	}
 
 	public void Dispose()

@@ -1,6 +1,4 @@
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using Sylevik.UserInput;
 using UnityEngine;
 using Xunit;
@@ -13,11 +11,6 @@ public class GestureTests : GameTest
 
 	public GestureTests()
 	{
-		// The touch handler's registry and cache are static, as in the game; each test starts them empty.
-		var statics = BindingFlags.NonPublic | BindingFlags.Static;
-		((IDictionary)typeof(TouchHandler).GetField("_handlers", statics).GetValue(null)).Clear();
-		((IList)typeof(TouchHandler).GetField("sortedPriorities", statics).GetValue(null)).Clear();
-		TouchHandler.touches.Clear();
 		var cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();

@@ -1,6 +1,4 @@
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using Sylevik.UserInput;
 using UnityEngine;
 using Xunit;
@@ -11,11 +9,6 @@ public class TouchInputTests : GameTest
 
 	public TouchInputTests()
 	{
-		// The touch handler's registry and cache are static, as in the game; each test starts them empty.
-		var statics = BindingFlags.NonPublic | BindingFlags.Static;
-		((IDictionary)typeof(TouchHandler).GetField("_handlers", statics).GetValue(null)).Clear();
-		((IList)typeof(TouchHandler).GetField("sortedPriorities", statics).GetValue(null)).Clear();
-		TouchHandler.touches.Clear();
 		var cam = new GameObject("Main Camera");
 		cam.SetActive(false);
 		cam.tag = "MainCamera";

@@ -37,7 +37,7 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
         if (obj.GetType() != typeof(global::HideSeekStats)) TypeModel.ThrowUnexpectedSubtype(typeof(global::HideSeekStats), obj.GetType());
         // Zero is not written, so a reader that finds no field 1 leaves the count as it was. When
         // present, the header byte is (1 << 3) | 0 = 0x08, followed by the varint value.
-        if (obj.totalGamesCompleted != (int)0)
+        if (obj.totalGamesCompleted != 0)
         {
             ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
             ProtoWriter.WriteInt32(obj.totalGamesCompleted, dest);
@@ -45,35 +45,35 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
         // Floats use wire type Fixed32: header (2 << 3) | 5 = 0x15 plus four little-endian bytes.
         // The != test also treats -0.0f as zero, so negative zero is not written and reads back as
         // 0.
-        if (obj.totalSearchTime != (float)0)
+        if (obj.totalSearchTime != 0)
         {
             ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.totalSearchTime, dest);
         }
-        if (obj.fastestSearchTime != (float)0)
+        if (obj.fastestSearchTime != 0)
         {
             ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.fastestSearchTime, dest);
         }
-        global::System.Collections.Generic.IDictionary<string, int> tmp6 = obj.chosenOneCounts;
+        global::System.Collections.Generic.IDictionary<string, int> chosenOneCounts = obj.chosenOneCounts;
         // A null dictionary and an empty one both write nothing, so they produce identical output.
-        if (tmp6 != null) foreach (var item in tmp6)
+        if (chosenOneCounts != null) foreach (var item in chosenOneCounts)
         {
             ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.String, dest);
             // StartSubItem reserves a length prefix for the nested pair and returns a token that
             // EndSubItem needs to fill it in. The entry header before it is (4 << 3) | 2 = 0x22,
             // or 0x2A for field 5.
-            var tmp11 = ProtoWriter.StartSubItem(null, dest);
+            var token = ProtoWriter.StartSubItem(null, dest);
             Write(item, dest);
-            ProtoWriter.EndSubItem(tmp11, dest);
+            ProtoWriter.EndSubItem(token, dest);
         }
-        global::System.Collections.Generic.IDictionary<string, int> tmp13 = obj.collectibleCounts;
-        if (tmp13 != null) foreach (var item in tmp13)
+        global::System.Collections.Generic.IDictionary<string, int> collectibleCounts = obj.collectibleCounts;
+        if (collectibleCounts != null) foreach (var item in collectibleCounts)
         {
             ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, dest);
-            var tmp18 = ProtoWriter.StartSubItem(null, dest);
+            var token = ProtoWriter.StartSubItem(null, dest);
             Write(item, dest);
-            ProtoWriter.EndSubItem(tmp18, dest);
+            ProtoWriter.EndSubItem(token, dest);
         }
     }
     /// <summary>
@@ -100,8 +100,7 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
                         ProtoReader.NoteObject(obj = new global::HideSeekStats(), source);
                         obj.ClearDicts();
                     }
-                    var x1 = source.ReadInt32();
-                    obj.totalGamesCompleted = x1;
+                    obj.totalGamesCompleted = source.ReadInt32();
                     continue;
                 case 2:
                     if (obj is null)
@@ -109,8 +108,7 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
                         ProtoReader.NoteObject(obj = new global::HideSeekStats(), source);
                         obj.ClearDicts();
                     }
-                    var x2 = source.ReadSingle();
-                    obj.totalSearchTime = x2;
+                    obj.totalSearchTime = source.ReadSingle();
                     continue;
                 case 3:
                     if (obj is null)
@@ -118,8 +116,7 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
                         ProtoReader.NoteObject(obj = new global::HideSeekStats(), source);
                         obj.ClearDicts();
                     }
-                    var x3 = source.ReadSingle();
-                    obj.fastestSearchTime = x3;
+                    obj.fastestSearchTime = source.ReadSingle();
                     continue;
                 case 4:
                     if (obj is null)
@@ -127,29 +124,29 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
                         ProtoReader.NoteObject(obj = new global::HideSeekStats(), source);
                         obj.ClearDicts();
                     }
-                    var tmp4 = obj.chosenOneCounts;
-                    var orig4 = tmp4;
-                    // A new dictionary is made only when the object has none. orig4 keeps the
-                    // starting reference so that the property is assigned only in that case.
-                    if (tmp4 is null) tmp4 = new global::System.Collections.Generic.Dictionary<string, int>();
-                    int field4 = source.FieldNumber;
+                    var chosenOneCounts = obj.chosenOneCounts;
+                    var originalChosenOneCounts = chosenOneCounts;
+                    // A new dictionary is made only when the object has none.
+                    // originalChosenOneCounts keeps the starting reference so that the property is
+                    // assigned only in that case.
+                    if (chosenOneCounts is null) chosenOneCounts = new global::System.Collections.Generic.Dictionary<string, int>();
                     // Consumes a run of consecutive field-4 entries in one pass, because
                     // TryReadFieldHeader advances only when the next header is also field 4. If
                     // more entries come later after other fields, this case runs again and keeps
                     // adding to the same dictionary.
                     do
                     {
-                        var tmp19 = default(global::System.Collections.Generic.KeyValuePair<string, int>);
-                        var tmp21 = ProtoReader.StartSubItem(source);
-                        tmp19 = Read(tmp19, source);
-                        ProtoReader.EndSubItem(tmp21, source);
+                        var entry = default(global::System.Collections.Generic.KeyValuePair<string, int>);
+                        var token = ProtoReader.StartSubItem(source);
+                        entry = Read(entry, source);
+                        ProtoReader.EndSubItem(token, source);
                         // Dictionary.Add throws ArgumentException for a key already present,
                         // whether repeated in the data or already held in the dictionary. It
                         // throws ArgumentNullException when an entry carried no key field.
-                        tmp4.Add(tmp19.Key, tmp19.Value);
+                        chosenOneCounts.Add(entry.Key, entry.Value);
                     }
-                    while (source.TryReadFieldHeader(field4));
-                    if (!ReferenceEquals(orig4, tmp4)) obj.chosenOneCounts = tmp4;
+                    while (source.TryReadFieldHeader(fieldNumber));
+                    if (!ReferenceEquals(originalChosenOneCounts, chosenOneCounts)) obj.chosenOneCounts = chosenOneCounts;
                     continue;
                 case 5:
                     if (obj is null)
@@ -157,22 +154,21 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
                         ProtoReader.NoteObject(obj = new global::HideSeekStats(), source);
                         obj.ClearDicts();
                     }
-                    var tmp24 = obj.collectibleCounts;
-                    var orig24 = tmp24;
-                    if (tmp24 is null) tmp24 = new global::System.Collections.Generic.Dictionary<string, int>();
-                    int field24 = source.FieldNumber;
+                    var collectibleCounts = obj.collectibleCounts;
+                    var originalCollectibleCounts = collectibleCounts;
+                    if (collectibleCounts is null) collectibleCounts = new global::System.Collections.Generic.Dictionary<string, int>();
                     do
                     {
-                        var tmp37 = default(global::System.Collections.Generic.KeyValuePair<string, int>);
-                        var tmp39 = ProtoReader.StartSubItem(source);
-                        tmp37 = Read(tmp37, source);
-                        ProtoReader.EndSubItem(tmp39, source);
-                        tmp24.Add(tmp37.Key, tmp37.Value);
+                        var entry = default(global::System.Collections.Generic.KeyValuePair<string, int>);
+                        var token = ProtoReader.StartSubItem(source);
+                        entry = Read(entry, source);
+                        ProtoReader.EndSubItem(token, source);
+                        collectibleCounts.Add(entry.Key, entry.Value);
                     }
-                    while (source.TryReadFieldHeader(field24));
+                    while (source.TryReadFieldHeader(fieldNumber));
                     // Same assign-only-if-new rule as for chosenOneCounts, applied to the field-5
                     // dictionary.
-                    if (!ReferenceEquals(orig24, tmp24)) obj.collectibleCounts = tmp24;
+                    if (!ReferenceEquals(originalCollectibleCounts, collectibleCounts)) obj.collectibleCounts = collectibleCounts;
                     continue;
                 default:
                     if (obj is null)
@@ -203,22 +199,22 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
     private static void Write(global::Sylevik.SaveData.Quaternion obj, ProtoWriter dest)
     {
         if (obj.GetType() != typeof(global::Sylevik.SaveData.Quaternion)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Sylevik.SaveData.Quaternion), obj.GetType());
-        if (obj.x != (float)0)
+        if (obj.x != 0)
         {
             ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.x, dest);
         }
-        if (obj.y != (float)0)
+        if (obj.y != 0)
         {
             ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.y, dest);
         }
-        if (obj.z != (float)0)
+        if (obj.z != 0)
         {
             ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.z, dest);
         }
-        if (obj.w != (float)0)
+        if (obj.w != 0)
         {
             ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.w, dest);
@@ -237,23 +233,19 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 1:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Quaternion(), source);
-                    var x1 = source.ReadSingle();
-                    obj.x = x1;
+                    obj.x = source.ReadSingle();
                     continue;
                 case 2:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Quaternion(), source);
-                    var x2 = source.ReadSingle();
-                    obj.y = x2;
+                    obj.y = source.ReadSingle();
                     continue;
                 case 3:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Quaternion(), source);
-                    var x3 = source.ReadSingle();
-                    obj.z = x3;
+                    obj.z = source.ReadSingle();
                     continue;
                 case 4:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Quaternion(), source);
-                    var x4 = source.ReadSingle();
-                    obj.w = x4;
+                    obj.w = source.ReadSingle();
                     continue;
                 default:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Quaternion(), source);
@@ -271,12 +263,12 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
     private static void Write(global::Sylevik.SaveData.Vector2 obj, ProtoWriter dest)
     {
         if (obj.GetType() != typeof(global::Sylevik.SaveData.Vector2)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Sylevik.SaveData.Vector2), obj.GetType());
-        if (obj.x != (float)0)
+        if (obj.x != 0)
         {
             ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.x, dest);
         }
-        if (obj.y != (float)0)
+        if (obj.y != 0)
         {
             ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.y, dest);
@@ -294,13 +286,11 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 1:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Vector2(), source);
-                    var x1 = source.ReadSingle();
-                    obj.x = x1;
+                    obj.x = source.ReadSingle();
                     continue;
                 case 2:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Vector2(), source);
-                    var x2 = source.ReadSingle();
-                    obj.y = x2;
+                    obj.y = source.ReadSingle();
                     continue;
                 default:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Vector2(), source);
@@ -318,17 +308,17 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
     private static void Write(global::Sylevik.SaveData.Vector3 obj, ProtoWriter dest)
     {
         if (obj.GetType() != typeof(global::Sylevik.SaveData.Vector3)) TypeModel.ThrowUnexpectedSubtype(typeof(global::Sylevik.SaveData.Vector3), obj.GetType());
-        if (obj.x != (float)0)
+        if (obj.x != 0)
         {
             ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.x, dest);
         }
-        if (obj.y != (float)0)
+        if (obj.y != 0)
         {
             ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.y, dest);
         }
-        if (obj.z != (float)0)
+        if (obj.z != 0)
         {
             ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(obj.z, dest);
@@ -343,18 +333,15 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
             {
                 case 1:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Vector3(), source);
-                    var x1 = source.ReadSingle();
-                    obj.x = x1;
+                    obj.x = source.ReadSingle();
                     continue;
                 case 2:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Vector3(), source);
-                    var x2 = source.ReadSingle();
-                    obj.y = x2;
+                    obj.y = source.ReadSingle();
                     continue;
                 case 3:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Vector3(), source);
-                    var x3 = source.ReadSingle();
-                    obj.z = x3;
+                    obj.z = source.ReadSingle();
                     continue;
                 default:
                     if (obj is null) ProtoReader.NoteObject(obj = new global::Sylevik.SaveData.Vector3(), source);
@@ -371,23 +358,18 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
     /// </summary>
     private static void Write(global::System.Collections.Generic.KeyValuePair<string, int> obj, ProtoWriter dest)
     {
+        var key = obj.Key;
+        // A null key is left out, so the entry reads back with a null Key.
+        if (key != null)
         {
-            var tmp3 = obj.Key;
-            // A null key is left out, so the entry reads back with a null Key.
-            if (tmp3 != null)
-            {
-                ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-                ProtoWriter.WriteString(tmp3, dest);
-            }
+            ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
+            ProtoWriter.WriteString(key, dest);
         }
-        {
-            // Unlike the other numbers in this class, the value is written even when zero, so a
-            // count of 0 is stored explicitly. A negative value takes ten varint bytes because
-            // int32 varints are sign-extended.
-            var tmp7 = obj.Value;
-            ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp7, dest);
-        }
+        // Unlike the other numbers in this class, the value is written even when zero, so a
+        // count of 0 is stored explicitly. A negative value takes ten varint bytes because
+        // int32 varints are sign-extended.
+        ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, dest);
+        ProtoWriter.WriteInt32(obj.Value, dest);
     }
     /// <summary>
     /// KeyValuePair is immutable, so the fields are collected into locals seeded from obj and a new
@@ -395,29 +377,27 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
     /// </summary>
     private static global::System.Collections.Generic.KeyValuePair<string, int> Read(global::System.Collections.Generic.KeyValuePair<string, int> obj, ProtoReader source)
     {
-        var tmp3 = obj.Key;
-        var tmp7 = obj.Value;
+        var key = obj.Key;
+        var value = obj.Value;
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
         {
             switch (fieldNumber)
             {
                 case 1:
-                    var x1 = source.ReadString();
+                    var readKey = source.ReadString();
                     // A null read leaves the seeded key in place.
-                    if (x1 != null) tmp3 = x1;
+                    if (readKey != null) key = readKey;
                     continue;
                 case 2:
-                    var x2 = source.ReadInt32();
-                    tmp7 = x2;
+                    value = source.ReadInt32();
                     continue;
                 default:
                     source.SkipField();
                     continue;
             }
         }
-        obj = new global::System.Collections.Generic.KeyValuePair<string, int>(tmp3, tmp7);
-        return obj;
+        return new global::System.Collections.Generic.KeyValuePair<string, int>(key, value);
     }
 
     /// <summary>
@@ -431,32 +411,22 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
     /// </summary>
     protected override void Serialize(int key, object value, ProtoWriter dest)
     {
-        global::HideSeekStats tmp0__2;
-        global::Sylevik.SaveData.Quaternion tmp1__3;
-        global::Sylevik.SaveData.Vector2 tmp2__4;
-        global::Sylevik.SaveData.Vector3 tmp3__5;
-        global::System.Collections.Generic.KeyValuePair<string, int> tmp4__6;
         switch (key)
         {
             case 0:
-                tmp0__2 = (global::HideSeekStats)value;
-                SaveDataSerializer.Write(tmp0__2, dest);
+                Write((global::HideSeekStats)value, dest);
                 return;
             case 1:
-                tmp1__3 = (global::Sylevik.SaveData.Quaternion)value;
-                SaveDataSerializer.Write(tmp1__3, dest);
+                Write((global::Sylevik.SaveData.Quaternion)value, dest);
                 return;
             case 2:
-                tmp2__4 = (global::Sylevik.SaveData.Vector2)value;
-                SaveDataSerializer.Write(tmp2__4, dest);
+                Write((global::Sylevik.SaveData.Vector2)value, dest);
                 return;
             case 3:
-                tmp3__5 = (global::Sylevik.SaveData.Vector3)value;
-                SaveDataSerializer.Write(tmp3__5, dest);
+                Write((global::Sylevik.SaveData.Vector3)value, dest);
                 return;
             case 4:
-                tmp4__6 = (global::System.Collections.Generic.KeyValuePair<string, int>)value;
-                SaveDataSerializer.Write(tmp4__6, dest);
+                Write((global::System.Collections.Generic.KeyValuePair<string, int>)value, dest);
                 return;
         }
     }
@@ -466,24 +436,16 @@ public sealed class SaveDataSerializer : ProtoBuf.Meta.TypeModel
     /// </summary>
     protected override object Deserialize(int key, object value, ProtoReader source)
     {
-        global::HideSeekStats x0;
-        global::Sylevik.SaveData.Quaternion x1;
-        global::Sylevik.SaveData.Vector2 x2;
-        global::Sylevik.SaveData.Vector3 x3;
         switch (key)
         {
             case 0:
-                x0 = (global::HideSeekStats)value;
-                return SaveDataSerializer.Read(x0, source);
+                return Read((global::HideSeekStats)value, source);
             case 1:
-                x1 = (global::Sylevik.SaveData.Quaternion)value;
-                return SaveDataSerializer.Read(x1, source);
+                return Read((global::Sylevik.SaveData.Quaternion)value, source);
             case 2:
-                x2 = (global::Sylevik.SaveData.Vector2)value;
-                return SaveDataSerializer.Read(x2, source);
+                return Read((global::Sylevik.SaveData.Vector2)value, source);
             case 3:
-                x3 = (global::Sylevik.SaveData.Vector3)value;
-                return SaveDataSerializer.Read(x3, source);
+                return Read((global::Sylevik.SaveData.Vector3)value, source);
             case 4:
                 // The pair is a struct, so a null value cannot be unboxed directly, and
                 // ReadKeyValuePair substitutes default in that case.

@@ -44,9 +44,9 @@ public class DragRotateCamera : MonoBehaviour, IDragHandler {
 	}
 
 	void Start() {
-		HideAndSeekCamera hydeSeek = Locator.Get<HideAndSeekCamera>();
-		if (hydeSeek != null) {
-			target = hydeSeek.rotator;
+		HideAndSeekCamera hideSeekCamera = Locator.Get<HideAndSeekCamera>();
+		if (hideSeekCamera != null) {
+			target = hideSeekCamera.rotator;
 		} else {
 			Debug.LogWarning("No HideAndSeekCamera found, DragRotateCamera will not function", this);
 		}

@@ -60,9 +60,8 @@ namespace HideSeek
         }
 
         public static bool AllCollectiblesFound() {
-            // Assumes exactly 26 collectible types with enum values 0 to 25; the count must change
-            // if the enum grows.
-            for (int i = 0; i < 26; i++) {
+            // Assumes the collectible types are numbered 0 to TOTAL_COLLECTIBLES - 1.
+            for (int i = 0; i < (int)CollectibleType.TOTAL_COLLECTIBLES; i++) {
                 if (!HideSeekCollectible.CheckItemCollected((CollectibleType)i)) {
                     return false;
                 }

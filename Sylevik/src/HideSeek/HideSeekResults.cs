@@ -40,8 +40,8 @@ namespace HideSeek {
             int found = 0;
             if ( stats != null )
             {
-                // Counts collectible types with at least one pick-up against a fixed total of 26
-                // that must match the enum size.
+                // Counts collectible types with at least one pick-up against the number of
+                // collectible types.
                 stats.CheckCollectibleDict();
 
                 foreach( string key in stats.collectibleCounts.Keys )
@@ -52,7 +52,7 @@ namespace HideSeek {
                     }
                 }
             }
-            int total = 26;
+            int total = (int)CollectibleType.TOTAL_COLLECTIBLES;
             text.text = string.Format( "{0}/{1}", found, total );
         }
     }

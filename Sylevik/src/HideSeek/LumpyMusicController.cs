@@ -46,9 +46,9 @@ namespace HideSeek
         public void Play()
         {
             // The clip index is the current line length: with two in the line, clips[2] plays.
-            var clipCount = Lumpy.congaLine.Count;
+            var clipIndex = Lumpy.congaLine.Count;
 
-            audioSource.clip = clips[clipCount];
+            audioSource.clip = clips[clipIndex];
             audioSource.Play();
 
             // Once everyone but one is in the line, the last track loops.

@@ -17,10 +17,10 @@ namespace HideSeek
 
         public virtual void SetDestination(BaseEventData e)
         {
-            var e2 = e as PointerEventData;
+            var pointerEvent = e as PointerEventData;
 
             // Uses the world point of the press raycast from the pointer event.
-            SetDestination(e2.pointerPressRaycast.worldPosition);
+            SetDestination(pointerEvent.pointerPressRaycast.worldPosition);
         }
 
         public virtual void SetDestination(Vector3 position)

@@ -44,7 +44,7 @@ public static class StateUtils {
 
 		for (int i = 0; i < names.Length; ++i) {
 			string nameEnum = names[i];
-			string nameFunc = string.Format(nameFormat, nameEnum.ToString());
+			string nameFunc = string.Format(nameFormat, nameEnum);
 			MethodInfo minfo = type.GetMethod(nameFunc, bindingFlags, null, System.Type.EmptyTypes, null);
 			if (minfo == null || minfo.IsAbstract || minfo.ReturnType != typeof(void)) { // not valid
 				actions[i] = () => { };

@@ -18,14 +18,14 @@ namespace Sylevik.Core {
 			// category.
 			foreach (char c in text) {
 				var category = char.GetUnicodeCategory(c);
-				bool shouldExlude = false;
+				bool shouldExclude = false;
 				for (int i = 0; i < excludeCategories.Length; i++) {
 					if (category == excludeCategories[i]) {
-						shouldExlude = true;
+						shouldExclude = true;
 						break;
 					}
 				}
-				if (!shouldExlude)
+				if (!shouldExclude)
 					sb.Append(c);
 			}
 

@@ -15,12 +15,12 @@ namespace Sylevik.Instantiators {
             if(curveObject == null) {
                 return base.Instantiate(prefabs);
             } else {
-                GameObject[] prefs = new GameObject[prefabs.Length];
+                GameObject[] instances = new GameObject[prefabs.Length];
 
                 for(int i = 0; i < prefabs.Length; i++) {
-                    prefs[i] = MonoBehaviour.Instantiate(prefabs[i]) as GameObject;
+                    instances[i] = MonoBehaviour.Instantiate(prefabs[i]) as GameObject;
 
-                    Transform tr = prefs[i].transform;
+                    Transform tr = instances[i].transform;
                     // Keeps world rotation and local scale to restore them after reparenting.
                     Quaternion r = tr.rotation;
                     Vector3 s = tr.localScale;
@@ -35,7 +35,7 @@ namespace Sylevik.Instantiators {
                     tr.localScale = s;
                 }
 
-                return prefs;
+                return instances;
             }
         }
     }

@@ -70,15 +70,15 @@ public class CubemapManager : MonoBehaviour
 			select map).Take(k).ToList();
 
 		float totalWeight = 0;
-		foreach ( var k1 in kCubemaps ) {
-			k1.weight = k1.volume.GetScaledWeight( position );
-			totalWeight += k1.weight;
+		foreach ( var cubemap in kCubemaps ) {
+			cubemap.weight = cubemap.volume.GetScaledWeight( position );
+			totalWeight += cubemap.weight;
 		}
 		// Divides the weights by their sum so they add to 1; for example, raw weights 1 and 3
 		// become 0.25 and 0.75. If every weight is zero, they are left as they are.
 		if ( totalWeight > 0 ) {
-			foreach ( var k1 in kCubemaps ) {
-				k1.weight = Mathf.Clamp01( k1.weight/totalWeight );
+			foreach ( var cubemap in kCubemaps ) {
+				cubemap.weight = Mathf.Clamp01( cubemap.weight/totalWeight );
 			}
 		}
 		return kCubemaps;

@@ -22,13 +22,13 @@ public class GameSketchPlayer:MonoBehaviour
 	public List<GameSketchNode> nodes { get { return gameSketch.nodes; } }
 
 	public delegate void OnNodeActivated (GameSketchNode node);
-	public static event OnNodeActivated onNodeActivated = (GameSketchNode) => {};
+	public static event OnNodeActivated onNodeActivated = (node) => {};
 
 	public delegate void OnNodeDeactivated (GameSketchNode node);
-	public static event OnNodeDeactivated onNodeDeactivated = (GameSketchNode) => {};
+	public static event OnNodeDeactivated onNodeDeactivated = (node) => {};
 
 	delegate void OnNodeTriggered (GameSketchNode node);
-	static event OnNodeTriggered onNodeTriggered = (GameSketchNode) => {};
+	static event OnNodeTriggered onNodeTriggered = (node) => {};
 
 	delegate void OnNamedInteraction (string name);
 	static event OnNamedInteraction onNamedInteraction = (string a) => {};
@@ -277,15 +277,15 @@ public class GameSketchPlayer:MonoBehaviour
         if (dist == 0f) dist = c.nearClipPlane;
 
         float ar = (float)Screen.width / (float)Screen.height;
-        float i = 2f * dist * Mathf.Tan(c.fieldOfView * 0.5f * Mathf.Deg2Rad);
+        float height = 2f * dist * Mathf.Tan(c.fieldOfView * 0.5f * Mathf.Deg2Rad);
 
         Matrix4x4 m = new Matrix4x4();
         Vector3 s = new Vector3(
-            i,
-            i,
+            height,
+            height,
             0
         );
-        if (stretch) s.x = ar * i;
+        if (stretch) s.x = ar * height;
         m.SetTRS(Vector3.forward * dist, Quaternion.identity, s);
 
         return c.transform.localToWorldMatrix * m;

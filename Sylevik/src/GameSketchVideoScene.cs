@@ -8,13 +8,13 @@ public class GameSketchVideoScene:GameSketchScene
   {
     // The camera is created before the player so the player's screen mesh can be bound to it right
     // after Run.
-    GameObject device = CreateVideoCamera();
-    GameObject videoGameObj = GameObject.Instantiate(videoPlayer) as GameObject;
+    GameObject cameraObject = CreateVideoCamera();
+    GameObject videoGameObj = GameObject.Instantiate(videoPlayer);
     VideoPlayer video = videoGameObj.GetComponent<VideoPlayer>();
     if(video!=null)
     {
       video.Run();
-      video.screenMesh.camera = device.GetComponent<Camera>();
+      video.screenMesh.camera = cameraObject.GetComponent<Camera>();
     }
     else
     {
@@ -23,7 +23,7 @@ public class GameSketchVideoScene:GameSketchScene
     // Order matters for Deactivate only in that both objects are destroyed; the camera is index 0,
     // the player index 1.
     GameObject[] objects = new GameObject[2];
-    objects[0] = device;
+    objects[0] = cameraObject;
     objects[1] = videoGameObj;
     return objects;
   }
@@ -38,11 +38,11 @@ public class GameSketchVideoScene:GameSketchScene
 
   public GameObject CreateVideoCamera()
   {
-    GameObject device = new GameObject("VideoCamera");
-    device.AddComponent<Camera>();
-    device.AddComponent<AudioListener>();
+    GameObject cameraObject = new GameObject("VideoCamera");
+    cameraObject.AddComponent<Camera>();
+    cameraObject.AddComponent<AudioListener>();
     // Tagging it MainCamera makes Camera.main resolve to this camera while the step is active.
-    device.tag="MainCamera";
-    return device;
+    cameraObject.tag="MainCamera";
+    return cameraObject;
   }
 }

@@ -234,13 +234,13 @@ public class StoryboardSequence:MonoBehaviour
     float dist = Camera.main.nearClipPlane*2;
     Matrix4x4 mat = GetViewFrustrumMatrix(Camera.main,dist);
     // Unit square from -0.5 to 0.5 that the frustum matrix scales to fill the view.
-    float xPos = 0.5f;
+    float halfSize = 0.5f;
     Vector3[] verts = new Vector3[4]
     {
-      mat.MultiplyPoint(new Vector3(-xPos,-xPos,0)),
-      mat.MultiplyPoint(new Vector3(-xPos,xPos,0)),
-      mat.MultiplyPoint(new Vector3(xPos,xPos,0)),
-      mat.MultiplyPoint(new Vector3(xPos,-xPos,0))
+      mat.MultiplyPoint(new Vector3(-halfSize,-halfSize,0)),
+      mat.MultiplyPoint(new Vector3(-halfSize,halfSize,0)),
+      mat.MultiplyPoint(new Vector3(halfSize,halfSize,0)),
+      mat.MultiplyPoint(new Vector3(halfSize,-halfSize,0))
     };
     m.vertices = verts;
 

@@ -29,11 +29,11 @@ public class TimerTransformController : MonoBehaviour
 		{
 			// The target scale runs from startScale to endScale over the timer; halfway from 1 to
 			// 0 gives 0.5.
-			var endScale = Mathf.Lerp (startScale, this.endScale, timer.normalizedTime);
+			var targetScale = Mathf.Lerp (startScale, endScale, timer.normalizedTime);
 
 			// Eases toward the target instead of jumping: with accel 10 and a 0.02 s frame, scale
 			// moves a fifth of the way, from 1 to 0.9.
-			scale = Mathf.Lerp (scale, endScale, accel * Time.deltaTime);
+			scale = Mathf.Lerp (scale, targetScale, accel * Time.deltaTime);
 
 			transform.localScale = Vector3.one * scale;
 

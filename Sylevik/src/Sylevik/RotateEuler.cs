@@ -60,11 +60,11 @@ namespace Sylevik
 
 				// The whole Euler vector is replaced, so any rotation on the other axes is cleared
 				// each frame.
-				Vector3 angle = Vector3.zero;
+				Vector3 euler = Vector3.zero;
 				// The enum values 0, 1 and 2 index x, y and z of the vector directly.
-				angle[(int)axis] = this.angle;
+				euler[(int)axis] = this.angle;
 
-				eulerAngles = angle;
+				eulerAngles = euler;
 			}
 		}
 		

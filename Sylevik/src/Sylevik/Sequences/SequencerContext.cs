@@ -136,9 +136,9 @@ public class SequencerContext {
 	/// </summary>
 	public Sequence Begin(String name = null)
 	{
-		var n = Sequence.NewSequenceFromCache();
-		n.name = name;
-		n.context = this;
+		var seq = Sequence.NewSequenceFromCache();
+		seq.name = name;
+		seq.context = this;
 		if ( name != null) {
 			// stop any sequence with the existing name
 			Sequence existing;
@@ -147,10 +147,10 @@ public class SequencerContext {
 			if(sequenceMap.TryGetValue(name, out existing)) {
 				StopSequence(existing);
 			}
-			sequenceMap[n.name] = n;
+			sequenceMap[seq.name] = seq;
 		}
 		// The sequence is not queued until Run is called on it.
-		return n;
+		return seq;
 	}
 	
 	/// <summary>

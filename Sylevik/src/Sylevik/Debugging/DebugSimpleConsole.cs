@@ -142,7 +142,7 @@ namespace Sylevik.Debugging {
 			GUIStyle style = new GUIStyle();
 			style.alignment = alignment;
 			style.fontSize = actualFontSize;
-			int index = 0;
+			int expiredCount = 0;
 			for (int i = 0; i < logs.Count; i++) {
 				if (IsEnabledFor(logs[i].type)) {
 					style.normal.textColor = GetLogColor(logs[i].type);
@@ -152,12 +152,12 @@ namespace Sylevik.Debugging {
 				// Counts expired entries anywhere in the list but removes from the front, assuming
 				// logs arrive in time order.
 				if (Time.time - logs[i].time > logDuration) {
-					index++;
+					expiredCount++;
 				}
 			}
 			// Hidden lines add no offset, since they took no space; only the main instance
 			// removes, so every console shares the same list.
-			for (; index > 0; index--) {
+			for (; expiredCount > 0; expiredCount--) {
 				if (IsEnabledFor(logs[0].type))
 					removalOffset += lineOffset;
 				if (IsMain)
@@ -193,15 +193,15 @@ namespace Sylevik.Debugging {
 			Log log = new Log("This is a Log message", string.Empty, LogType.Log, 0);
 			Log warning = new Log("This is a Warning message", string.Empty, LogType.Warning, 0);
 			Log error = new Log("This is a Error message", string.Empty, LogType.Error, 0);
-			List<Log> exmapleLogs = new List<Log>();
+			List<Log> exampleLogs = new List<Log>();
 
-			exmapleLogs.Add(log);
-			exmapleLogs.Add(log);
-			exmapleLogs.Add(warning);
-			exmapleLogs.Add(warning);
-			exmapleLogs.Add(error);
-			exmapleLogs.Add(error);
-			return exmapleLogs;
+			exampleLogs.Add(log);
+			exampleLogs.Add(log);
+			exampleLogs.Add(warning);
+			exampleLogs.Add(warning);
+			exampleLogs.Add(error);
+			exampleLogs.Add(error);
+			return exampleLogs;
 		}
 	}
 }

@@ -33,10 +33,10 @@ namespace Sylevik.GameItems {
 
 			string key = string.Format(PLAYER_PREFS_FORMAT, focusId);
 			if (PlayerPrefs.HasKey(key)) {		
-				string identJson = PlayerPrefs.GetString(key);
+				string storedId = PlayerPrefs.GetString(key);
 				// The stored value is an item id looked up in the group named focusId, so focus
 				// ids double as group names.
-				focusedItems[focusId] = (string.IsNullOrEmpty(identJson)) ? null : GameItemGroup.Get(focusId)[identJson];
+				focusedItems[focusId] = (string.IsNullOrEmpty(storedId)) ? null : GameItemGroup.Get(focusId)[storedId];
 				return focusedItems[focusId];
 			}
 

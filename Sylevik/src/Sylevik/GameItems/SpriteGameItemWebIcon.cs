@@ -68,10 +68,9 @@ namespace Sylevik.GameItems
                 {
                     if (tex != null)
                     {
-                        Sprite sprite = new Sprite();
                         // The whole image, with a bottom-left pivot at 100 pixels per unit: a
                         // 500x500 image is 5 by 5 world units.
-                        sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0), 100);
+                        Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0), 100);
 
                         spriteRenderer.sprite = sprite;
                         

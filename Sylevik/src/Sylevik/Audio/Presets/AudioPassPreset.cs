@@ -29,13 +29,13 @@ namespace Sylevik.Audio.Presets
 		
 		public override void GoTo(Sylevik.Presets.Preset preset)
 		{
-			AudioPassPreset handPp = preset as AudioPassPreset;
+			AudioPassPreset passPreset = preset as AudioPassPreset;
 			
 			StopAllCoroutines();
 			
 			// Jumps straight to the preset's cutoff after stopping any running animation, so a
 			// half-finished AnimateTo cannot overwrite it on a later frame.
-			cutoffFrequency = handPp.cutoffFrequency;
+			cutoffFrequency = passPreset.cutoffFrequency;
 		}
 		
 		public override void AnimateTo(Sylevik.Presets.Preset preset)
@@ -47,10 +47,10 @@ namespace Sylevik.Audio.Presets
 				return;
 			}
 			
-			AudioPassPreset handPp = preset as AudioPassPreset;
+			AudioPassPreset passPreset = preset as AudioPassPreset;
 			
 			StopAllCoroutines();
-			StartCoroutine(AnimateToCoroutine(handPp));
+			StartCoroutine(AnimateToCoroutine(passPreset));
 		}
 		
 		protected IEnumerator AnimateToCoroutine(AudioPassPreset preset)

@@ -55,7 +55,7 @@ namespace Sylevik.Scenes {
 		
 		void Awake() {
 			// The material is copied so progress values set here do not change the shared asset.
-			material = Instantiate(material) as Material;
+			material = Instantiate(material);
 			
 			material.SetFloat("_StartProgress", 0f);
 			material.SetFloat("_LoadProgress", 0f);

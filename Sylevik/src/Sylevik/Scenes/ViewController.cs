@@ -109,8 +109,7 @@ namespace Sylevik.Scenes
 
             if (prefab != null && prefab.isSet)
             {
-                GameObject go = prefab.prefab;
-                LoadViewFromPrefab(go);
+                LoadViewFromPrefab(prefab.prefab);
             }
             else if(!string.IsNullOrEmpty(scene))
             {
@@ -147,7 +146,7 @@ namespace Sylevik.Scenes
 
         protected virtual void LoadViewFromPrefab(GameObject prefab)
         {
-            GameObject l_viewGO = (GameObject)GameObject.Instantiate(prefab);
+            GameObject l_viewGO = GameObject.Instantiate(prefab);
             view = l_viewGO.GetComponent<View>();
             OnViewLoaded();
         }

@@ -49,7 +49,7 @@ namespace Sylevik.Scenes
             {
                 // Returns a new copy each time, so callers own it. The template itself stays
                 // unused.
-                return (ViewController)GameObject.Instantiate(vCtrl);
+                return GameObject.Instantiate(vCtrl);
             }
         }
 

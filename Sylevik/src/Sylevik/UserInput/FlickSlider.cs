@@ -373,8 +373,7 @@ namespace Sylevik.UserInput
             // own collider.
             collider.Raycast (ray, out hit, 5000f);
 
-            bool hitCollider = (hit.collider == collider) && (collider != null);
-            return hitCollider;
+            return (hit.collider == collider) && (collider != null);
         }
         
         
@@ -429,21 +428,21 @@ namespace Sylevik.UserInput
                     Vector3 lastpoint = touch.position - touch.deltaPosition;
                     ray = _curCamera.ScreenPointToRay(lastpoint);
 
-                    Vector3 hitpoint;
+                    Vector3 lastHitPoint;
 
                     if (collider.Raycast(ray, out hit, 1000f))
-                        hitpoint = hit.transform.InverseTransformPoint(hit.point);
+                        lastHitPoint = hit.transform.InverseTransformPoint(hit.point);
                     else return;
 
                     ray = _curCamera.ScreenPointToRay(touch.position);
 
-                    Vector3 lastpoint2;
+                    Vector3 currentHitPoint;
 
                     if (collider.Raycast(ray, out hit, 1000f))
-                        lastpoint2 = hit.transform.InverseTransformPoint(hit.point);
+                        currentHitPoint = hit.transform.InverseTransformPoint(hit.point);
                     else return;
 
-                    delta = (hitpoint - lastpoint2);
+                    delta = (lastHitPoint - currentHitPoint);
                 }
 
                 float boundsAdjustment = 1f;
@@ -508,8 +507,8 @@ namespace Sylevik.UserInput
                 {
                     if (Val < 0 || Val > 1)
                     {
-                        float intVal = Mathf.Clamp(Val, 0, 1);
-                        ApproachTarget(intVal, snapResponse, 0.0001f);
+                        float boundVal = Mathf.Clamp(Val, 0, 1);
+                        ApproachTarget(boundVal, snapResponse, 0.0001f);
 
                         changed = true;
                     }
@@ -649,12 +648,12 @@ namespace Sylevik.UserInput
         public void MoveToValue(float v)
         {
             // adjust for wraparound path
-            float vact = v % 1f;
+            float wrapped = v % 1f;
             // For a looping slider the wrapped value replaces v only when closer. With 4 ticks and
             // val 0.75, MoveToNextTick asks for 1.0; wrapped 0 is 0.75 away and 1.0 only 0.25, so
             // 1.0 is kept and Update crosses the seam.
-            if (loop && Mathf.Abs(vact - val) < Mathf.Abs(v - val))
-                v = vact;
+            if (loop && Mathf.Abs(wrapped - val) < Mathf.Abs(v - val))
+                v = wrapped;
             
             targetValue = v;
             isTargeting = true;

@@ -24,8 +24,8 @@ namespace Sylevik.UserInput
         {
             // The true argument includes inactive children; their flag is stored and their hook
             // runs once they become active.
-            InputObject[] l = root.GetComponentsInChildren<InputObject>(true);
-            foreach (InputObject i in l)
+            InputObject[] inputs = root.GetComponentsInChildren<InputObject>(true);
+            foreach (InputObject i in inputs)
                 i.inputEnabled = enabled;
         }
 

@@ -41,8 +41,7 @@ namespace Sylevik.ScoreKeeper
 				condition = new RangeCondition<ValType>(rangeCondType, a, b);
 			}
 
-			Objective<ValType> objective = new Objective<ValType>(condition, this.propertyName, this.completionWeight);
-			return objective;
+			return new Objective<ValType>(condition, this.propertyName, this.completionWeight);
 		}
 
 		private IObjective BuildObjectiveGroup()
@@ -161,7 +160,7 @@ namespace Sylevik.ScoreKeeper
 
 		/// <summary>
 		/// onCompleted fires whenever the check result differs from completed. completed is never
-		/// set in the code shown, so every passing value fires it.
+		/// set, so every passing value fires it.
 		/// </summary>
 		private void ChangeHandler(ValType value) 
 		{
@@ -212,7 +211,6 @@ namespace Sylevik.ScoreKeeper
 			ValType val = dictionary.Get<ValType>(identifier);
 
 			Sylevik.Core.Condition<ValType> condition = this.condition as Sylevik.Core.Condition<ValType>;
-			float completion = 0f;
 			if (condition != null && IsNumericType()) 
 			{
 				//Perform percent check on numeric values
@@ -223,8 +221,7 @@ namespace Sylevik.ScoreKeeper
 						// Progress is value divided by target, clamped to 0..1. A value of 30
 						// against a target of 120 gives 0.25. A target of 0 gives infinity or NaN
 						// before the clamp.
-						completion = Mathf.Clamp01(Convert.ToSingle(val) / Convert.ToSingle(condition.target) );
-						return completion;
+						return Mathf.Clamp01(Convert.ToSingle(val) / Convert.ToSingle(condition.target) );
 				}
 			}
 

@@ -18,6 +18,14 @@ public class MessageTests : GameTest
 		return viewer;
 	}
 
+	static MessageView Bubble(MessageViewer viewer, List<object> shown)
+	{
+		var bubble = Scene.Child(viewer.gameObject, "Bubble").AddComponent<MessageView>();
+		viewer.views = new[] { bubble };
+		bubble.onShow.AddListener(v => shown.Add(v.message.data));
+		return bubble;
+	}
+
 	[Fact]
 	public void PostedMessagesAreShownOneAtATimeInASharedView()
 	{
@@ -26,10 +34,8 @@ public class MessageTests : GameTest
 		var runs = new List<string>();
 		var viewer = Viewer("Tips", runs);
 		viewer.messageDelay = 0.5f;
-		var bubble = Scene.Child(viewer.gameObject, "Bubble").AddComponent<MessageView>();
-		viewer.views = new[] { bubble };
 		var shown = new List<object>();
-		bubble.onShow.AddListener(v => shown.Add(v.message.data));
+		var bubble = Bubble(viewer, shown);
 		viewer.gameObject.SetActive(true);
 		var trigger = new GameObject("OnTip").AddComponent<MessagePostedTrigger>();
 		trigger.boardName = "Tips";
@@ -97,10 +103,8 @@ public class MessageTests : GameTest
 		var tips = new GameObject("Tips").AddComponent<MessageBoard>();
 		var runs = new List<string>();
 		var viewer = Viewer("Tips", runs);
-		var bubble = Scene.Child(viewer.gameObject, "Bubble").AddComponent<MessageView>();
-		viewer.views = new[] { bubble };
 		var shown = new List<object>();
-		bubble.onShow.AddListener(v => shown.Add(v.message.data));
+		var bubble = Bubble(viewer, shown);
 		viewer.gameObject.SetActive(true);
 		foreach (var tip in new[] { "one", "two", "three", "four" }) tips.Post(new Message("tip", tip));
 		StandIn.Frame();
@@ -121,4 +125,27 @@ public class MessageTests : GameTest
 		Assert.False(viewer.showing);
 	}
 
+	[Fact]
+	public void TheViewersOwnHideMovesOnToTheNextMessage()
+	{
+		var hints = new GameObject("Hints").AddComponent<MessageBoard>();
+		var runs = new List<string>();
+		var viewer = Viewer("Hints", runs);
+		viewer.messageDelay = 0.2f;
+		var shown = new List<object>();
+		var bubble = Bubble(viewer, shown);
+		viewer.gameObject.SetActive(true);
+		foreach (var hint in new[] { "first", "second", "third" }) hints.Post(new Message("hint", hint));
+		StandIn.Run(0.3f);
+
+		bubble.Hide();
+		StandIn.Run(0.3f);
+		viewer.HideMessage();
+		StandIn.Run(0.3f);
+		Assert.Equal(new[] { "first", "second", "third" }, shown);
+		bubble.Hide();
+		Assert.Equal(new[] { "start", "finish" }, runs);
+		Assert.False(viewer.running);
+		Assert.Empty(hints.messages);
+	}
 }

@@ -78,7 +78,10 @@ namespace Sylevik.Messages {
 			}
 		
 			if (showing) {
+				// Taken off first, so the hide does not advance the queue a second time.
+				currentView.onHide.RemoveListener(MessageHidden);
 				HideMessage();
+				currentView = null;
 			}
 			
 			if (running && board.messages.Count == 0) {
@@ -129,19 +132,17 @@ namespace Sylevik.Messages {
 		}
 		
 		public void HideMessage() {
-			// Also cancels a message still waiting out its delay. The viewer's own hide does not
-			// advance the queue; its callers decide what comes next.
+			// Also cancels a message still waiting out its delay. A shown message hides through
+			// its view, so its hide advances the queue like any other.
 			StopAllCoroutines();
 			if (currentView != null) {
-				currentView.onHide.RemoveListener(MessageHidden);
 				currentView.Hide();
-				currentView = null;
 			}
 		}
 		
 		public void ClearMessages() {
-			HideMessage();
 			board.Clear();
+			HideMessage();
 		}
 		
 		/// <summary>
